@@ -1,0 +1,9 @@
+/// <summary>
+/// OnMissionComplete receives how many missions are completed so far.
+/// </summary>
+public interface IMissionHandler
+{
+    void OnMissionComplete(int missionsCompleted);
+
+    void OnAllMissionsCompleted();
+}

@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Const;
+using Spawners;
+using UnityEngine;
+using DG.Tweening;
+using TMPro;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds the mission icons for the active pen, counts progress toward each mission and saves it.
+/// Each pen has its own MissionSet, and every farm owns five consecutive sets.
+/// </summary>
+public class MissionController
+{
+    public MissionCompletionManager missionCompletedPopUp;
+    private OMission currentMission1;
+    private IMissionHandler missionHandler;
+    private MissionContainer missionContainer;
+
+    private const string kMissionData = "";
+    private int penIndex;
+
+    public UnityAction<bool> missionReward;
+
+    private Vector3 currentMission1InitialSize;
+
+    public int BuildMissions(TextAsset[] missionsFile, GameObject missionObject, GameObject missionKeyObject, GameObject rescueDuckObject, GameObject rescueTextObject, Transform missionParent, UnityAction<GameObject> callback)
+    {
+        missionContainer = new MissionContainer(missionsFile);
+        int missionsUnlocked= 0;
+        int currentFarmIndex = GameController.Instance.gameData.GetCurrentFarm() - 1;
+
+        // The global set index is the pen within the farm plus five per earlier farm. For example,
+        // farm 2 (index 1) with PenToOpen returning 3 gives set 8.
+        DisplayMissions(missionObject, missionKeyObject, rescueDuckObject, rescueTextObject, missionParent, GameController.Instance.gameData.PenToOpen(currentFarmIndex) + (currentFarmIndex * 5), callback);
+
+        return missionsUnlocked;
+    }
+
+    public void ResetMissions()
+    {
+        // Only set 0 is reset, and the key flag is cleared and saved along with it.
+        foreach (OMission mission in missionContainer.missionSet[0].missions)
+        {
+            mission.missionData.completed = false;
+            GameController.Instance.userData.keyCollected = false;
+            GameController.Instance.userData.Save();
+            mission.missionData.currentValue = 0;
+        }
+    }
+
+  
+
+
+    public void DisplayMissions(GameObject missionObject, GameObject missionKeyObject, GameObject rescueDuckObject, GameObject rescueTextObject, Transform missionParent, int penIndex, UnityAction<GameObject> callback)
+    {
+
+        //if pen range is more than total number of pen for that farm then return
+        if(penIndex > ((FarmManager)GameManager.Instance).currentFarm * 5 - 1)            
+            return;
+
+        // Icons from an earlier build are found by the tag assigned below and destroyed, so
+        // rebuilding never stacks duplicates.
+        var g = GameObject.FindGameObjectsWithTag("MissionPrefab");
+
+        for (int i = 0; i < g.Length; i++)
+        {
+            GameObject.Destroy( g[i]);
+        }
+
+
+        this.penIndex = penIndex;
+
+
+        for (int i = 0; i < missionContainer.missionSet[this.penIndex].missions.Count; i++)
+        {
+           // The last mission of every set uses the key prefab; all others use the normal one.
+           GameObject missionObj = GameObject.Instantiate(i >= missionContainer.missionSet[this.penIndex].missions.Count - 1 ? missionKeyObject : missionObject);
+
+           
+
+
+           missionObj.transform.SetParent(missionParent);
+            // Scale is reset after parenting so the icon keeps unit size under the layout parent.
+            missionObj.transform.localScale = Vector3.one;
+
+            missionObj.transform.tag = "MissionPrefab";
+
+            missionObj.SetActive(true);
+            SetMission(missionContainer.missionSet[this.penIndex].missions[i], missionObj);
+            missionContainer.missionSet[this.penIndex].missions[i].missionView.UpdateProgress(missionContainer.missionSet[this.penIndex].missions[i].missionData.currentValue);
+        }
+    }
+
+    private void SetMission(OMission data, GameObject missionObj)
+    {
+
+           
+        // The popup is shown once per install; the PlayerPrefs flag stays set afterwards.
+        if (PlayerPrefs.GetInt("ShowNewMissions",0) == 0)
+        {
+            missionCompletedPopUp.gameObject.SetActive(true);
+            missionCompletedPopUp.PlayAnimation();
+            
+            PlayerPrefs.SetInt("ShowNewMissions",1);
+        }
+
+        // The prefab layout is assumed: child 0 is the icon and its third-level descendant holds
+        // the counter text.
+        data.missionView.missionIcon = missionObj.transform.GetChild(0).GetComponent<Image>();
+        data.missionView.missionCounter = missionObj.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<TextMeshProUGUI>();
+
+        data.missionView.missionIcon.overrideSprite = GameController.Instance.missionIcons[data.missionData.Icon];
+        data.missionView.missionCounter.text = data.missionData.Count.ToString();
+
+
+        data.missionView.missionButton = missionObj.transform.GetComponent<Button>();
+
+        data.missionView.missionButton.onClick.AddListener(() =>
+        {
+            // Clicking the key mission opens no reward screen.
+            if(KeyMission(data)) return;
+
+            UIHandler.instance.Open_Rewarded_Ads_Screen("Double your reward.", data.missionData.Reward, false);
+
+            // Each click replaces this callback, so the reward screen claims only the mission
+            // clicked last. The bool argument is not read.
+            missionReward = arg0 =>
+            {
+                Debug.Log("data is " + data.missionData.Description);
+                data.missionView.missionButton.interactable = false;
+                data.missionData.claimed = true;
+                missionContainer.SaveMissions();
+            };
+        });
+    }
+
+    public bool AllMissionsCompleted()
+    {
+        foreach (OMission mission in missionContainer.missionSet[penIndex].missions)
+        {
+        // The key mission does not count toward completing the pen.
+        if (mission.missionData.missionType == MissionEnums.MissionTypes.Collect && mission.missionData.primaryParam == MissionEnums.PrimaryParam.Key)
+        {
+            continue;
+        }
+
+        if (!mission.missionData.completed)
+        {
+            return false;
+        }
+        }
+
+        return true;
+    }
+
+    public void UpdateMission(OMission missionToUpdate, float value = 1, bool overide = false)
+    {
+
+        // Progress is ignored during the tutorial, while inside a pen, and when the stored pen
+        // lies past the current farm's last set (currentFarm * 5 - 1).
+        if(GameController.Instance.isTutorial
+            ||(GameManager.Instance != null && GameManager.Instance.isPen)
+            || penIndex > ((FarmManager)GameManager.Instance).currentFarm * 5 - 1 )
+            return;
+           
+
+
+
+        // The incoming mission is matched to the stored one by id only.
+        currentMission1 = missionContainer.missionSet[penIndex].missions.FirstOrDefault(mission => mission.id.Equals(missionToUpdate.id));
+
+        if (currentMission1 != null)    
+        {
+            // Completed or already full missions take no more progress.
+            if (!currentMission1.missionData.completed && currentMission1.missionData.currentValue < currentMission1.missionData.Count)
+            {
+                // Stopping running tweens first keeps rapid updates from stacking punches. The
+                // completion handler restores unit scale.
+                currentMission1.missionView.missionIcon.transform.parent.DOKill();
+                currentMission1.missionView.missionIcon.transform.parent.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.1f, 10, 0.2f).SetLoops(3, LoopType.Yoyo).SetUpdate(true).OnComplete(() =>
+            {
+                currentMission1.missionView.missionIcon.transform.parent.localScale = Vector3.one;
+            });
+
+                // With overide set, value replaces the progress instead of adding to it.
+                if (overide)
+                {
+                    currentMission1.missionData.currentValue = value;
+                }
+                else
+                {
+                    currentMission1.missionData.currentValue += value;
+                }
+
+
+                // The counter shows what remains. With Count 10 and currentValue 3 it shows 7.
+                currentMission1.missionView.missionCounter.text = (currentMission1.missionData.Count - currentMission1.missionData.currentValue).ToString();
+
+                if (currentMission1.missionData.currentValue >= currentMission1.missionData.Count)
+                {
+                    currentMission1.missionData.completed = true;
+                    currentMission1.missionView.missionCounter.text = "!";
+
+                    currentMission1.missionView.missionIcon.transform.parent.GetComponent<Button>().interactable = true;
+
+                    missionCompletedPopUp.gameObject.SetActive(true);
+
+                    GameController.Instance._rewardedMissionTitle = currentMission1.missionData.Description;
+                    GameController.Instance._rewardedMissionReward = currentMission1.missionData.Reward;
+
+                    // Completing the key mission itself never activates keys. Finishing the last
+                    // other mission does, and the popup is told so.
+                    if (!KeyMission(currentMission1) && AllMissionsCompleted())
+                    {
+                        GameManager.Instance.ActivateKeys();
+                        missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, true);
+                    }
+                    else
+                        missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, false);
+                    
+                }
+
+                // Every accepted update is saved immediately.
+                missionContainer.SaveMissions();
+                
+            }
+        }
+
+    }
+
+    public void UpdateMission(MissionEnums.MissionTypes missionType, MissionEnums.PrimaryParam primary, MissionEnums.SecondaryParam secondary)
+    {
+        UpdateMission(missionType, primary, secondary, 1, false);
+    }
+
+    public void UpdateMission(MissionEnums.MissionTypes missionType, MissionEnums.PrimaryParam primary, MissionEnums.SecondaryParam secondary, float value, bool overide = false)
+    {
+        if (GameController.Instance.isTutorial ||
+         (GameManager.Instance != null && GameManager.Instance.isPen))
+         return;
+            
+        // Generic updates always look missions up on Land territory.
+        UpdateMission(OMission.GetMission(OMissionData.GetMissionData(missionType, primary, secondary, MissionEnums.Territory.Land)), value, overide);
+    }
+
+    public OMission GetMission(int siblingIndex)
+    {
+        // Sets are walked in order, and each one takes its mission count plus two siblings.
+        for (int i=0;i<= GameController.Instance.gameData.PenToOpen(0);i++)
+        {
+            if (siblingIndex <= missionContainer.missionSet[i].missions.Count)
+            {
+                return missionContainer.missionSet[i].missions[siblingIndex];
+            }
+            else
+            {
+                siblingIndex -= missionContainer.missionSet[i].missions.Count + 2;
+                //current child index (siblingIndex) is greater than mission count, continue
+            }
+        }
+        return null;
+    }
+
+    public void MissionClaimed(OMission mission)
+    {
+        // Child 3 of the mission's root holds three states: the first is shown on claim and the
+        // other two are hidden.
+        mission.missionData.claimed = true;
+
+        GameObject rootMission = mission.missionView.description.transform.parent.gameObject;
+        
+        rootMission.transform.GetChild(3).GetChild(0).gameObject.SetActive(true);
+        rootMission.transform.GetChild(3).GetChild(1).gameObject.SetActive(false);
+        rootMission.transform.GetChild(3).GetChild(2).gameObject.SetActive(false);
+    }
+
+
+    private bool KeyMission(OMission mission)
+    {
+        return  mission.missionData.missionType == MissionEnums.MissionTypes.Collect && mission.missionData.primaryParam == MissionEnums.PrimaryParam.Key;
+    }
+
+}
+
+[Serializable]
+public class MissionSet
+{
+    public List<OMission> missions;
+}
+
+[Serializable]
+public class MissionRoot
+{
+    public MissionModel[] Missions;
+}
+
+public class OMissionController : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    
+    void Update()
+    {
+        
+    }
+}
+
+public class StoneController
+{
+
+    private static StoneController _instance;
+    /// <summary>
+    /// Created lazily on first access.
+    /// </summary>
+    public static StoneController Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new StoneController();
+            }
+            return _instance;
+        }
+    }
+
+    public Transform bridge;
+    public bool isOnStone;
+    public StoneJumpTrigger currentStoneInContact;
+}

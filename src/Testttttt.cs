@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a mission file reference with empty Start and Update, so it does nothing at runtime.
+/// </summary>
+public class Testttttt : MonoBehaviour
+{
+    public TextAsset missionFile;
+    void Start()
+    {
+    }
+
+    private void Update()
+    {
+        
+    }
+}
