@@ -1,0 +1,190 @@
+// Stand-ins for the third-party scripts the game imports: EZCameraShake's CameraShaker, the Standard
+// Assets FollowTarget, CrossPlatformInputManager and move Joystick, the FadeObstructionsManager asset,
+// and anchors for the imported asset namespaces MeshBaker, MeshBaker.Behaviours and PathCreation.
+// They keep the values they are given; there is no camera, rendering or device input.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace EZCameraShake
+{
+    public class CameraShaker : MonoBehaviour
+    {
+        public static CameraShaker Instance;
+
+        // The last shake asked for, and how many were asked for.
+        public float magnitude, roughness, fadeInTime, fadeOutTime;
+        public int shakeCount;
+
+        void Awake()
+        {
+            Instance = this;
+        }
+
+        public void ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
+        {
+            this.magnitude = magnitude;
+            this.roughness = roughness;
+            this.fadeInTime = fadeInTime;
+            this.fadeOutTime = fadeOutTime;
+            shakeCount++;
+        }
+    }
+}
+
+namespace UnityStandardAssets.Utility
+{
+    public class FollowTarget : MonoBehaviour
+    {
+        public Transform target;
+        public Vector3 offset = new Vector3(0f, 7.5f, 0f);
+        public float zoomFactor = 0.5f;   // offset scale while zoomed in
+        public bool zoomedIn;
+        Vector3 normalOffset;
+
+        void LateUpdate()
+        {
+            if (target != null)
+            {
+                transform.position = target.position + offset;
+            }
+        }
+
+        public void CameraZoomIn()
+        {
+            if (!zoomedIn)
+            {
+                normalOffset = offset;
+                offset = offset * zoomFactor;
+                zoomedIn = true;
+            }
+        }
+
+        public void CameraZoomOut()
+        {
+            if (zoomedIn)
+            {
+                offset = normalOffset;
+                zoomedIn = false;
+            }
+        }
+    }
+}
+
+namespace UnityStandardAssets.CrossPlatformInput
+{
+    public static class CrossPlatformInputManager
+    {
+        static readonly Dictionary<string, VirtualAxis> axes = new Dictionary<string, VirtualAxis>();
+
+        public class VirtualAxis
+        {
+            float value;
+
+            public VirtualAxis(string name)
+            {
+                this.name = name;
+            }
+
+            public string name { get; private set; }
+
+            public float GetValue
+            {
+                get { return value; }
+            }
+
+            public void Update(float value)
+            {
+                this.value = value;
+            }
+
+            public void Remove()
+            {
+                // Only this axis: a rejected duplicate must not take the registered one away.
+                if (axes.TryGetValue(name, out VirtualAxis registered) && registered == this)
+                {
+                    axes.Remove(name);
+                }
+            }
+        }
+
+        public static void RegisterVirtualAxis(VirtualAxis axis)
+        {
+            if (axes.ContainsKey(axis.name))
+            {
+                Debug.LogError("There is already a virtual axis named " + axis.name + " registered.");
+                return;
+            }
+            axes.Add(axis.name, axis);
+        }
+
+        // An unregistered axis reads 0.
+        public static float GetAxis(string name)
+        {
+            return axes.TryGetValue(name, out VirtualAxis axis) ? axis.GetValue : 0f;
+        }
+
+        internal static void ResetState()
+        {
+            axes.Clear();
+        }
+    }
+
+    // The Standard Assets move stick as the game modified it: JoystickCam marks it engaged while the
+    // aim stick is held.
+    public class Joystick : MonoBehaviour
+    {
+        public bool engaging;
+
+        public void SetEngaging()
+        {
+            engaging = true;
+        }
+
+        public void SetDisengage()
+        {
+            engaging = false;
+        }
+    }
+}
+
+public class FadeObstructionsManager : MonoBehaviour
+{
+    public static FadeObstructionsManager Instance { get; private set; }
+
+    // Objects that obstructions must never hide.
+    public List<GameObject> shouldBeVisible = new List<GameObject>();
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public void RegisterShouldBeVisible(GameObject target)
+    {
+        if (!shouldBeVisible.Contains(target))
+        {
+            shouldBeVisible.Add(target);
+        }
+    }
+}
+
+namespace MeshBaker
+{
+    internal sealed class NamespaceAnchor
+    {
+    }
+}
+
+namespace MeshBaker.Behaviours
+{
+    internal sealed class NamespaceAnchor
+    {
+    }
+}
+
+namespace PathCreation
+{
+    internal sealed class NamespaceAnchor
+    {
+    }
+}
