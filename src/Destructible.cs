@@ -56,6 +56,22 @@ public class Destructible : MonoBehaviour
                 Destroy(gameObject);
                 break;
             
+            case DestructibleType.BARREL:
+                AudioManager.instance.PlaySound("CrateBreak");
+                Instantiate(destroyedVersion, transform.position, transform.rotation);
+                if (GameManager.Instance)
+                {
+                    if (ammo > 0)
+                        GameManager.Instance._CoinController.GiveAmmo(transform.position, ammo, MissionEnums.SecondaryParam.Barrel);
+                }
+                else
+                {
+                    FindObjectOfType<DialogHandler>().OnBarrelExploded();
+                    FindObjectOfType<CoinController>().GiveAmmo(transform.position, 10, MissionEnums.SecondaryParam.Enemy);
+                }
+                Destroy(gameObject);
+                break;
+
             case DestructibleType.CHEST:
                 AudioManager.instance.PlaySound("CrateBreak");
                 Instantiate(destroyedVersion, transform.position, transform.rotation);

@@ -39,10 +39,15 @@ public class GameLoader : MonoBehaviour
         GameController.Instance.purchaseData = purchaseInfo;
         GameController.Instance.missionFile = missionFile;
 
+        // A level queued by PersistentData goes first; otherwise the first launch plays the
+        // tutorial and later ones open the main menu.
+        sceneToLoad = PersistentData.Instance.TakeNextLevel() ?? (PlayerPrefs.GetInt(Const.PrefKeys.Tutorial) == 1 ? "UI" : "tutorial");
+        GameController.Instance.isTutorial = sceneToLoad == "tutorial";
+        LoadScene();
     }
 
     void LoadScene()
     {
-        SceneManager.LoadScene(sceneToLoad);
+        UIHandler.instance.Load_Scene(sceneToLoad);
     }
 }

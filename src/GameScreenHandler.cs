@@ -244,4 +244,14 @@ public class GameScreenHandler : MonoBehaviour
         popUpTitleText.text = _popupTitleText;
         PopupState(true);
     }
+
+    /// <summary>
+    /// The farm-enter popup's close button: the farm then builds its missions.
+    /// </summary>
+    public void ClickMe_CloseFarmEnter()
+    {
+        UIHandler.instance.DisableGamePopups(farmEnterGO);
+        UIHandler.instance.joystickCanvas.SetActive(true);
+        FindObjectOfType<FarmManager>().CallBackFunction();
+    }
 }

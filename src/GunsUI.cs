@@ -605,6 +605,6 @@ public class GunsUI : MonoBehaviour
 
     private bool CanPurchase(GameController.PurchaseType type)
     {
-        return false;
+        return BattleCowExt.CanPurchase(type, weapons[index], weapons[index].weaponDetails.weaponUpgrades[weapons[index].weaponInfo.weaponLevel].price);
     }
 }

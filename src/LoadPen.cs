@@ -49,7 +49,7 @@ public class LoadPen : MonoBehaviour
         if (environment == null)
         {
             Debug.Log("Failed to load Asset Bundle ");
-            yield return null;
+            yield break;
         }
         initialPanel.SetActive(false);
         penPanel.SetActive(true);

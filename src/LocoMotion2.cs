@@ -300,6 +300,7 @@ public class LocoMotion2 : IWeaponHandler
 
 	public void Idle()
 	{
+		rigid.velocity = new Vector3(0, rigid.velocity.y, 0);
 		animator.SetBool(idleHash, true);
 		animator.SetFloat(forwardsMoveHash, 0);
 		animator.SetFloat(sidewaysMoveHash, 0);

@@ -17,7 +17,7 @@ public class MissionController
 {
     public MissionCompletionManager missionCompletedPopUp;
     private OMission currentMission1;
-    private IMissionHandler missionHandler;
+    public IMissionHandler missionHandler;
     private MissionContainer missionContainer;
 
     private const string kMissionData = "";
@@ -55,11 +55,22 @@ public class MissionController
   
 
 
+    // Outside a farm (the menu) the farm is the saved current one, and the sets are read on first
+    // use.
+    int CurrentFarm { get { FarmManager farm = GameManager.Instance as FarmManager; return farm != null ? farm.currentFarm : GameController.Instance.gameData.GetCurrentFarm(); } }
+
+    void LoadSets()
+    {
+        if (missionContainer == null) missionContainer = new MissionContainer(GameController.Instance.missionFile);
+    }
+
+    bool HasHandler { get { return missionHandler != null && !(missionHandler is UnityEngine.Object o && o == null); } }
+
     public void DisplayMissions(GameObject missionObject, GameObject missionKeyObject, GameObject rescueDuckObject, GameObject rescueTextObject, Transform missionParent, int penIndex, UnityAction<GameObject> callback)
     {
-
+        LoadSets();
         //if pen range is more than total number of pen for that farm then return
-        if(penIndex > ((FarmManager)GameManager.Instance).currentFarm * 5 - 1)            
+        if(penIndex > CurrentFarm * 5 - 1)            
             return;
 
         // Icons from an earlier build are found by the tag assigned below and destroyed, so
@@ -100,7 +111,7 @@ public class MissionController
 
            
         // The popup is shown once per install; the PlayerPrefs flag stays set afterwards.
-        if (PlayerPrefs.GetInt("ShowNewMissions",0) == 0)
+        if (missionCompletedPopUp != null && PlayerPrefs.GetInt("ShowNewMissions",0) == 0)
         {
             missionCompletedPopUp.gameObject.SetActive(true);
             missionCompletedPopUp.PlayAnimation();
@@ -122,19 +133,22 @@ public class MissionController
         data.missionView.missionButton.onClick.AddListener(() =>
         {
             // Clicking the key mission opens no reward screen.
-            if(KeyMission(data)) return;
+            if(KeyMission(data) || !data.missionData.completed || data.missionData.claimed) return;
 
             UIHandler.instance.Open_Rewarded_Ads_Screen("Double your reward.", data.missionData.Reward, false);
 
             // Each click replaces this callback, so the reward screen claims only the mission
-            // clicked last. The bool argument is not read.
+            // clicked last. The bool argument is not read. The claim pays the reward once; the
+            // reward screen's ad can double it.
             missionReward = arg0 =>
             {
                 Debug.Log("data is " + data.missionData.Description);
                 data.missionView.missionButton.interactable = false;
                 data.missionData.claimed = true;
+                GameController.Instance.userData.UpdateCoins(data.missionData.Reward);
                 missionContainer.SaveMissions();
             };
+            missionReward(true);
         });
     }
 
@@ -163,8 +177,13 @@ public class MissionController
         // Progress is ignored during the tutorial, while inside a pen, and when the stored pen
         // lies past the current farm's last set (currentFarm * 5 - 1).
         if(GameController.Instance.isTutorial
-            ||(GameManager.Instance != null && GameManager.Instance.isPen)
-            || penIndex > ((FarmManager)GameManager.Instance).currentFarm * 5 - 1 )
+            ||(GameManager.Instance != null && GameManager.Instance.isPen))
+            return;
+        LoadSets();
+        // Outside a farm the progress goes to the current farm's next set.
+        if (GameManager.Instance as FarmManager == null)
+            penIndex = GameController.Instance.gameData.PenToOpen(CurrentFarm - 1) + (CurrentFarm - 1) * 5;
+        if (penIndex > CurrentFarm * 5 - 1)
             return;
            
 
@@ -178,6 +197,11 @@ public class MissionController
             // Completed or already full missions take no more progress.
             if (!currentMission1.missionData.completed && currentMission1.missionData.currentValue < currentMission1.missionData.Count)
             {
+                // A set not on screen (the menu) has no icons, and the menu has no popup.
+                bool shown = currentMission1.missionView.missionIcon != null;
+                bool popUp = missionCompletedPopUp != null;
+                if (shown)
+                {
                 // Stopping running tweens first keeps rapid updates from stacking punches. The
                 // completion handler restores unit scale.
                 currentMission1.missionView.missionIcon.transform.parent.DOKill();
@@ -185,6 +209,7 @@ public class MissionController
             {
                 currentMission1.missionView.missionIcon.transform.parent.localScale = Vector3.one;
             });
+                }
 
                 // With overide set, value replaces the progress instead of adding to it.
                 if (overide)
@@ -198,16 +223,19 @@ public class MissionController
 
 
                 // The counter shows what remains. With Count 10 and currentValue 3 it shows 7.
-                currentMission1.missionView.missionCounter.text = (currentMission1.missionData.Count - currentMission1.missionData.currentValue).ToString();
+                if (shown) currentMission1.missionView.missionCounter.text = (currentMission1.missionData.Count - currentMission1.missionData.currentValue).ToString();
 
                 if (currentMission1.missionData.currentValue >= currentMission1.missionData.Count)
                 {
                     currentMission1.missionData.completed = true;
-                    currentMission1.missionView.missionCounter.text = "!";
+                    if (shown)
+                    {
+                        currentMission1.missionView.missionCounter.text = "!";
+                        currentMission1.missionView.missionIcon.transform.parent.GetComponent<Button>().interactable = true;
+                    }
 
-                    currentMission1.missionView.missionIcon.transform.parent.GetComponent<Button>().interactable = true;
-
-                    missionCompletedPopUp.gameObject.SetActive(true);
+                    if (popUp) missionCompletedPopUp.gameObject.SetActive(true);
+                    if (HasHandler) missionHandler.OnMissionComplete(missionContainer.missionSet[penIndex].missions.Count(m => m.missionData.completed && !KeyMission(m)));
 
                     GameController.Instance._rewardedMissionTitle = currentMission1.missionData.Description;
                     GameController.Instance._rewardedMissionReward = currentMission1.missionData.Reward;
@@ -216,10 +244,11 @@ public class MissionController
                     // other mission does, and the popup is told so.
                     if (!KeyMission(currentMission1) && AllMissionsCompleted())
                     {
-                        GameManager.Instance.ActivateKeys();
-                        missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, true);
+                        if (GameManager.Instance != null) GameManager.Instance.ActivateKeys();
+                        if (HasHandler) missionHandler.OnAllMissionsCompleted();
+                        if (popUp) missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, true);
                     }
-                    else
+                    else if (popUp)
                         missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, false);
                     
                 }

@@ -378,11 +378,13 @@ public class PenEnterPopupHandler : MonoBehaviour
     {
         UIHandler.instance.DisableGamePopups(this.gameObject);
         UIHandler.instance.joystickCanvas.SetActive(true);
+        // The gun switch paused the game.
+        UIHandler.instance.UnPauseGame();
         // Outside the tutorial the healing sound plays if the player is standing in grass; in the
         // tutorial the dialog moves on instead.
         if (!GameController.Instance.isTutorial)
         {
-            if (GameController.Instance.currentGrassMono.isPlayerInGrass)
+            if (GameController.Instance.currentGrassMono != null && GameController.Instance.currentGrassMono.isPlayerInGrass)
             {
                 AudioManager.instance.PlaySound("Healing");
             }

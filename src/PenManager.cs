@@ -1,4 +1,4 @@
-using ParagonAI.BaseScript;
+using static ParagonAI.BaseScript;
 using UnityEngine;
 using static MissionEnums;
 

@@ -396,7 +396,7 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
 
     public void OnJoysticksDisabled()
     {
-    
+        locomotion2.Idle();
     }
 
     public void OnJoystickEnabled()
@@ -426,6 +426,20 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
 
     IEnumerator MakeJump(Vector3 force,UnityAction callBack)
     {
-        yield return null;
+        Rigidbody body = GetComponent<Rigidbody>();
+        body.AddForce(force, ForceMode.Impulse);
+        // Landed: falling again with ground just below, or at most 2 s after the push.
+        float airTime = 0;
+        do
+        {
+            yield return null;
+            airTime += Time.deltaTime;
+        }
+        while (airTime < 2f && (airTime < 0.2f || body.velocity.y > 0 || !Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, out _, 0.3f)));
+        body.velocity = Vector3.zero;
+        if (callBack != null)
+        {
+            callBack();
+        }
     }
 }

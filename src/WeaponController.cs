@@ -77,12 +77,10 @@ public class WeaponController
 
     public void SwitchWeapon(int gunNumber)
     {
-        // oldIndex is one above the stored index, which suggests GetWeapon and SwitchWeapon count
-        // from 1 while EquippedWeaponIndex counts from 0.
         int oldIndex = weaponData.EquippedWeaponIndex + 1;
-        weaponData.EquippedWeaponIndex = gunNumber;
-        weaponData.EquippedWeapon.weaponInfo.equipped = true;
+        weaponData.EquippedWeaponIndex = gunNumber - 1;
         weaponData.GetWeapon(oldIndex).weaponInfo.equipped = false;
+        weaponData.EquippedWeapon.weaponInfo.equipped = true;
         weaponData.UpdateWeapons();
         // Pooled bullets were set up for the old weapon, so the pool is thrown away on every
         // switch.

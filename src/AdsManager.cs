@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Rewarded ads. The ad's placement is the state's name; a fully watched ad pays what the state
+/// promises: the doubled mission reward, or the continue after a defeat.
+/// </summary>
+public class AdsManager : MonoBehaviour, IUnityAdsShowListener
+{
+    public enum AdsStates { MissionPopup, PenDefeat, FarmDefeat }
+
+    public static AdsManager instance;
+
+    int pendingAmount;
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void ShowRewardedAd(AdsStates state, int amount)
+    {
+        pendingAmount = amount;
+        Advertisement.Show(state.ToString(), this);
+    }
+
+    public void OnUnityAdsShowComplete(string placementId, UnityAdsShowCompletionState showCompletionState)
+    {
+        // A skipped or failed ad pays nothing and leaves the popup open.
+        if (showCompletionState != UnityAdsShowCompletionState.COMPLETED)
+        {
+            return;
+        }
+        UserData user = GameController.Instance.userData;
+        GameScreenHandler screens = UIHandler.instance.gameScreenHandler;
+        switch ((AdsStates)Enum.Parse(typeof(AdsStates), placementId))
+        {
+            case AdsStates.MissionPopup:
+                // The reward screen doubles the claimed reward; InGameUI's own screen pays the bonus.
+                if (screens.rewardedPopup.activeInHierarchy)
+                {
+                    screens.rewardScreenHandler.DoubleRewardedCoins();
+                }
+                else
+                {
+                    user.UpdateCoins(pendingAmount);
+                    InGameUI inGame = FindObjectOfType<InGameUI>();
+                    if (inGame != null) inGame.CloseRewardedAdsScreen();
+                }
+                break;
+            case AdsStates.PenDefeat:
+            case AdsStates.FarmDefeat:
+                user.UpdateCoins(pendingAmount);
+                UIHandler.instance.DisableGamePopups(placementId == AdsStates.PenDefeat.ToString() ? screens.penOverPop : screens.farmGameOverPanel);
+                UIHandler.instance.joystickCanvas.SetActive(true);
+                FindObjectOfType<PlayerController>().Respawn();
+                FindObjectOfType<InGameUI>().EnableEnemies();
+                break;
+        }
+    }
+}

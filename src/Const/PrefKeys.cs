@@ -1,0 +1,13 @@
+namespace Const
+{
+    /// <summary>
+    /// PlayerPrefs keys of the saved game, user and weapon data and of the tutorial flag.
+    /// </summary>
+    public static class PrefKeys
+    {
+        public const string GameData = "game_data";
+        public const string UserData = "user_data";
+        public const string WeaponData = "weapon_data";
+        public const string Tutorial = "Tutorial";
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class FarmData
+{
+    public bool completed;
+    public PenData[] penData;
+}

@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ParagonAI
+{
+    /// <summary>
+    /// The enemy: walks straight at the cow, hits it when near, takes the "Damage" message of
+    /// bullets and the power, and reports its death.
+    /// </summary>
+    public class BaseScript : MonoBehaviour
+    {
+        // Same names and values as MissionEnums.PrimaryParam, which kills are counted under.
+        public enum EnemyType
+        {
+            Any, HumanShooter, Bobcat, Fox, Honey_Badger, Warthog, Wolverine, Black_Bear, Chimpanzee,
+            Cougar, Ox, Lion, Brown_Bear, Tiger, Leopard, Hippo, Crocodile, Black_Panther, Rhino, Hyena,
+            Raccoon, Wolf, Pen, Health, Enemy, Coin, Distance, Tractor, Construction_Tractor, Red_Barrel,
+            Wooden_Barrel, Water_Red_Barrel, Water_Wooden_Barrel, OilTank, SmallHouse, BigHouse, Crate,
+            Water_Crate, Bullet, PeaShooter, Uzi, SOS, M249, PAS, GrenadeLauncher, RocketLauncher, Key,
+            Weapon, GoldenChest, Power
+        }
+
+        // Live enemies, for AutoEnemy, PowerUp and AIController.
+        public static readonly List<BaseScript> enemies = new List<BaseScript>();
+
+        public EnemyType type;
+        public float health = 100f;
+        public float speed = 2f;
+        public float attackRange = 1.5f;
+        public float attackDamage = 10f;
+        public float attackInterval = 1f;
+        public int coins = 10;
+
+        bool dead;
+        float attackTimer;
+
+        void OnEnable()
+        {
+            if (!dead && !enemies.Contains(this))
+            {
+                enemies.Add(this);
+            }
+        }
+
+        void OnDisable()
+        {
+            enemies.Remove(this);
+        }
+
+        void Update()
+        {
+            if (dead || AIController.EnemiesHeld)
+            {
+                return;
+            }
+            PlayerController cow = GameManager.Instance != null ? GameManager.Instance._Player : FindObjectOfType<PlayerController>();
+            if (cow == null || (cow.healthManager != null && cow.healthManager.isDead))
+            {
+                return;
+            }
+            Vector3 toCow = cow.transform.position - transform.position;
+            toCow.y = 0;
+            if (Vector3.Magnitude(toCow) > 0.001f)
+            {
+                transform.rotation = Quaternion.LookRotation(toCow);
+            }
+            attackTimer -= Time.deltaTime;
+            if (Vector3.Magnitude(toCow) > attackRange)
+            {
+                transform.position += toCow.normalized * speed * Time.deltaTime;
+            }
+            else if (attackTimer <= 0)
+            {
+                attackTimer = attackInterval;
+                cow.Damage(attackDamage);
+            }
+        }
+
+        // Sent by BulletScriptPlayer and PowerUp: { float damage, MissionEnums.SecondaryParam source }.
+        public void Damage(object[] paramsReceived)
+        {
+            if (dead)
+            {
+                return;
+            }
+            health -= (float)paramsReceived[0];
+            if (health <= 0)
+            {
+                Die();
+            }
+        }
+
+        void Die()
+        {
+            dead = true;
+            enemies.Remove(this);
+            if (GameManager.Instance != null)
+            {
+                if (GameManager.Instance._AIController != null)
+                {
+                    GameManager.Instance._AIController.EnemyDied(transform.position);
+                }
+                if (coins > 0)
+                {
+                    GameManager.Instance._CoinController.GiveCoins(transform.position, coins, MissionEnums.SecondaryParam.Enemy);
+                }
+                GameManager.Instance.EnemyKilled(gameObject, type);
+            }
+            else
+            {
+                // The tutorial has no GameManager: its two enemy steps (8 and 9) move on at the kill.
+                DialogHandler tutorial = FindObjectOfType<DialogHandler>();
+                if (tutorial != null && (tutorial.currentScene == 8 || tutorial.currentScene == 9))
+                {
+                    tutorial.ScreenClick();
+                }
+            }
+            Destroy(gameObject);
+        }
+    }
+}

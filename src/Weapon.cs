@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Weapon
+{
+    public WeaponDetails weaponDetails;
+    public WeaponInfo weaponInfo;
+}
