@@ -104,6 +104,7 @@ public static class BattleCowExt
             return false;
         }
         user.UpdateCoins(-price);
+        UpdateHeaderUI();
         return true;
     }
 
