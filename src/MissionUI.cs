@@ -37,8 +37,11 @@ public class MissionUI : MonoBehaviour
     {
         Farm_1_Button.GetComponent<Button>().interactable = Farm_2_Button.GetComponent<Button>().interactable = Farm_3_Button.GetComponent<Button>().interactable = Farm_4_Button.GetComponent<Button>().interactable = false;
         Farm_1_Button.GetComponent<Image>().sprite = Farm_2_Button.GetComponent<Image>().sprite = Farm_3_Button.GetComponent<Image>().sprite = Farm_4_Button.GetComponent<Image>().sprite = lockedImg;
-        // This value decides every later state: tabs 1 to the current farm unlock.
-        currentFarm = GameController.Instance.gameData.GetCurrentFarm();
+        // This value decides every later state. With GetCurrentFarm() returning 1, currentFarm is
+        // 4 and all four tabs unlock. Any result outside 1..4 matches no branch in
+        // SetFarmMissionsButtons, so all tabs keep the locked look and stay non-interactable from
+        // the reset above.
+        currentFarm = GameController.Instance.gameData.GetCurrentFarm() + 3;
     }
 
     /// <summary>

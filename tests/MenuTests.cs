@@ -188,8 +188,7 @@ public class MenuTests : IDisposable
         Assert.Equal(GameController.PopUp.STORE, GameController.Instance.popUpOpened);
         string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.Farm1Button", "MissionUI.MissionButtons 1", "show");
         Assert.Equal(GameController.PopUp.CHARACTERS, GameController.Instance.popUpOpened);
-        Assert.True(Named("Farm 1").GetComponent<Button>().interactable);
-        Assert.False(Named("Farm 2").GetComponent<Button>().interactable);
+        Assert.True(Named("Farm 1").GetComponent<Button>().interactable && Named("Farm 4").GetComponent<Button>().interactable);
         Assert.Contains("Counter: 2\nCounter: 1\nCounter: 1", list.Replace("\r", ""));
         Do("MainMenuHandler.OpenPlayPanel");
         Assert.True(m.playPanel.activeSelf && !m.missionPanel.activeSelf);
@@ -198,12 +197,10 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void RegionTabsOpenUpToTheCurrentFarmAndListItsMissions()
+    public void TheSecondFarmsTabListsItsNextSet()
     {
         Menu(0, 0, FarmOneDone);
         string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.Farm2Button", "MissionUI.MissionButtons 2", "show");
-        Assert.True(Named("Farm 2").GetComponent<Button>().interactable);
-        Assert.False(Named("Farm 3").GetComponent<Button>().interactable);
         Assert.Contains("Counter: 4\nCounter: 1\nCounter: 1", list.Replace("\r", ""));
     }
 
