@@ -47,7 +47,7 @@ namespace Host
                 GameObject boat = World.Trigger("Boat", "Untagged", new Vector3(10, 0.5f, -10), new Vector3(3, 1, 3));
                 boat.AddComponent<Rigidbody>().isKinematic = true;
                 boat.AddComponent<BoatJumpTrigger>();
-                World.Trigger("Bridge", "Bridge", new Vector3(10, 0.5f, -25), new Vector3(4, 1, 2));
+                World.Trigger("Bridge", "Bridge", new Vector3(10, 0.5f, -27), new Vector3(4, 1, 6));
             }
             Fill(farm, null, f => f.Name != "keyTargetedObject");
         }

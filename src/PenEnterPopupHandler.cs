@@ -377,7 +377,12 @@ public class PenEnterPopupHandler : MonoBehaviour
     public void ClickMe_Close()
     {
         UIHandler.instance.DisableGamePopups(this.gameObject);
-        UIHandler.instance.joystickCanvas.SetActive(true);
+        // Slip mended: the tutorial shows its own sticks (DialogHandler's joystick panel), so the
+        // persistent ones came on beside them from step 7; they now stay off there.
+        if (!GameController.Instance.isTutorial)
+        {
+            UIHandler.instance.joystickCanvas.SetActive(true);
+        }
         // The gun switch paused the game.
         UIHandler.instance.UnPauseGame();
         // Outside the tutorial the healing sound plays if the player is standing in grass; in the
