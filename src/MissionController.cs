@@ -42,7 +42,9 @@ public class MissionController
 
     public void ResetMissions()
     {
-        // Only set 0 is reset, and the key flag is cleared and saved along with it.
+        // Only set 0 is reset, and the key flag is cleared and saved along with it. The sets are
+        // read on first use: with no farm built in this run the container was null and this threw.
+        LoadSets();
         foreach (OMission mission in missionContainer.missionSet[0].missions)
         {
             mission.missionData.completed = false;
@@ -204,10 +206,13 @@ public class MissionController
                 {
                 // Stopping running tweens first keeps rapid updates from stacking punches. The
                 // completion handler restores unit scale.
-                currentMission1.missionView.missionIcon.transform.parent.DOKill();
-                currentMission1.missionView.missionIcon.transform.parent.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.1f, 10, 0.2f).SetLoops(3, LoopType.Yoyo).SetUpdate(true).OnComplete(() =>
+                // The icon is kept in a local: a later update that matches nothing sets currentMission1
+                // to null before the tween ends, and OnComplete read it (NullReferenceException).
+                Transform icon = currentMission1.missionView.missionIcon.transform.parent;
+                icon.DOKill();
+                icon.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.1f, 10, 0.2f).SetLoops(3, LoopType.Yoyo).SetUpdate(true).OnComplete(() =>
             {
-                currentMission1.missionView.missionIcon.transform.parent.localScale = Vector3.one;
+                icon.localScale = Vector3.one;
             });
                 }
 
