@@ -51,6 +51,8 @@ namespace ParagonAI
         {
             if (dead || AIController.EnemiesHeld)
             {
+                // A freed enemy winds up its blow again, so a respawned cow refills before the first hit.
+                attackTimer = attackInterval;
                 return;
             }
             PlayerController cow = GameManager.Instance != null ? GameManager.Instance._Player : FindObjectOfType<PlayerController>();
