@@ -39,6 +39,7 @@ namespace Host
             house.houses = Objs(house.transform, "Stage", 3);
             house.houses[1].SetActive(false);
             house.houses[2].SetActive(false);
+            house.gameObject.AddComponent<House>().coins = 20;
             World.Trigger("Grass", "Grass", new Vector3(-6, 0.5f, -6), new Vector3(3, 1, 3)).AddComponent<GrassPatch>();
 
             if (n == 2)
@@ -99,7 +100,8 @@ namespace Host
             World.MainCamera(manager._Player.transform);
             manager._CoinController = World.Coins();
             manager._AIController = Obj("AIController").AddComponent<AIController>();
-            manager._AIController.deathEffect = World.Effect("Enemy death");
+            // Pooled by EnemyEffects, which hides it again: no self-destroy timer on it.
+            manager._AIController.deathEffect = UnityStandIn.Engine.Asset("Enemy death");
             Obj("PauseManager").AddComponent<PauseManager>();
 
             GameObject canvas = Ui("HUD");
