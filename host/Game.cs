@@ -26,11 +26,31 @@ namespace Host
             {
                 Finished = false;
                 Engine.Reset();
+                ResetGameStatics();
                 Engine.UsePrefsFile(prefsFile);
                 Scenes.RegisterAll();
                 SceneManager.LoadScene(0);
                 Engine.RunFrames(5);
             });
+        }
+
+        // A launch starts the game's own static state afresh, as a new process would.
+        static void ResetGameStatics()
+        {
+            foreach (Type type in typeof(GameLoader).Assembly.GetTypes())
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (field.IsInitOnly)
+                    {
+                        (field.GetValue(null) as IList)?.Clear();
+                    }
+                    else if (!field.IsLiteral)
+                    {
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    }
+                }
+            }
         }
 
         // Carries out one typed line and returns what it printed (Debug.Log output included).
