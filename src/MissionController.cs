@@ -204,16 +204,15 @@ public class MissionController
                 bool popUp = missionCompletedPopUp != null;
                 if (shown)
                 {
-                // Stopping running tweens first keeps rapid updates from stacking punches. The
-                // completion handler restores unit scale.
-                // The icon is kept in a local: a later update that matches nothing sets currentMission1
-                // to null before the tween ends, and OnComplete read it (NullReferenceException).
-                Transform icon = currentMission1.missionView.missionIcon.transform.parent;
-                icon.DOKill();
-                icon.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.1f, 10, 0.2f).SetLoops(3, LoopType.Yoyo).SetUpdate(true).OnComplete(() =>
-            {
-                icon.localScale = Vector3.one;
-            });
+                    // Stopping running tweens first keeps rapid updates from stacking punches. The
+                    // completion handler restores unit scale. The icon is kept in a local, since a
+                    // later update that matches nothing sets currentMission1 to null.
+                    Transform icon = currentMission1.missionView.missionIcon.transform.parent;
+                    icon.DOKill();
+                    icon.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.1f, 10, 0.2f).SetLoops(3, LoopType.Yoyo).SetUpdate(true).OnComplete(() =>
+                    {
+                        icon.localScale = Vector3.one;
+                    });
                 }
 
                 // With overide set, value replaces the progress instead of adding to it.

@@ -377,8 +377,8 @@ public class PenEnterPopupHandler : MonoBehaviour
     public void ClickMe_Close()
     {
         UIHandler.instance.DisableGamePopups(this.gameObject);
-        // Slip mended: the tutorial shows its own sticks (DialogHandler's joystick panel), so the
-        // persistent ones came on beside them from step 7; they now stay off there.
+        // The tutorial shows its own sticks (DialogHandler's joystick panel), so the persistent
+        // ones stay off there.
         if (!GameController.Instance.isTutorial)
         {
             UIHandler.instance.joystickCanvas.SetActive(true);

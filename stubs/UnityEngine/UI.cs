@@ -20,16 +20,6 @@ namespace UnityEngine.Events
             (listeners ??= new List<UnityAction>()).Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners?.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners?.Clear();
-        }
-
         public void Invoke()
         {
             if (listeners == null)
