@@ -16,13 +16,7 @@ public class AdsManager : MonoBehaviour, IUnityAdsShowListener
 
     void Awake()
     {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
+        BattleCowExt.KeepSingle(this, ref instance);
     }
 
     public void ShowRewardedAd(AdsStates state, int amount)

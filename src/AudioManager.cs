@@ -13,13 +13,7 @@ public class AudioManager : MonoBehaviour
 
     void Awake()
     {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
+        BattleCowExt.KeepSingle(this, ref instance);
     }
 
     public void PlaySound(string soundName)

@@ -125,6 +125,22 @@ public static class BattleCowExt
         popup.UpdateUI(title, body);
     }
 
+    /// <summary>
+    /// Makes the component the single instance that survives scene loads. A second copy (the boot
+    /// scene loaded again) gives way to the first: it destroys itself and false comes back.
+    /// </summary>
+    public static bool KeepSingle<T>(T component, ref T instance) where T : MonoBehaviour
+    {
+        if (instance != null && instance != component)
+        {
+            Object.Destroy(component.gameObject);
+            return false;
+        }
+        instance = component;
+        Object.DontDestroyOnLoad(component.gameObject);
+        return true;
+    }
+
     public static TransformSnapshot CopyTransform(this Transform transform)
     {
         return new TransformSnapshot { position = transform.position, rotation = transform.rotation, localScale = transform.localScale };

@@ -19,15 +19,11 @@ public class InAppManager : MonoBehaviour, IStoreListener, IPurchaseListener
 
     void Awake()
     {
-        if (instance != null && instance != this)
+        if (BattleCowExt.KeepSingle(this, ref instance))
         {
-            Destroy(gameObject);
-            return;
+            AddListener(this);
+            UnityPurchasing.Initialize(this);
         }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
-        AddListener(this);
-        UnityPurchasing.Initialize(this);
     }
 
     public void AddListener(IPurchaseListener listener)

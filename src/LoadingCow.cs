@@ -13,13 +13,7 @@ public class LoadingCow : MonoBehaviour
 
     void Awake()
     {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
+        BattleCowExt.KeepSingle(this, ref instance);
     }
 
     public void EnableLoading()

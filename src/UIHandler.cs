@@ -19,14 +19,7 @@ public class UIHandler : MonoBehaviour
 
     void Awake()
     {
-        // A second copy (the boot scene loaded again) gives way to the first.
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
+        BattleCowExt.KeepSingle(this, ref instance);
     }
 
     public void Open_Farm_Enter_Screen(string title)
