@@ -26,7 +26,7 @@ namespace DG.Tweening
         Yoyo
     }
 
-    public class Tween
+    public sealed class Tweener
     {
         internal object target;
         internal float duration, delay, position;
@@ -122,13 +122,9 @@ namespace DG.Tweening
         }
     }
 
-    public sealed class Tweener : Tween
-    {
-    }
-
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        static readonly List<Tweener> tweens = new List<Tweener>();
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
@@ -152,7 +148,7 @@ namespace DG.Tweening
         internal static int Kill(object target, bool complete)
         {
             int count = 0;
-            foreach (Tween tween in tweens.ToArray())
+            foreach (Tweener tween in tweens.ToArray())
             {
                 if (tween.killed || !ReferenceEquals(tween.target, target))
                 {
@@ -173,7 +169,7 @@ namespace DG.Tweening
 
         internal static void Step(float scaledDt, float unscaledDt)
         {
-            foreach (Tween tween in tweens.ToArray())
+            foreach (Tweener tween in tweens.ToArray())
             {
                 if (tween.killed)
                 {
@@ -200,26 +196,26 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        public static Tweener SetUpdate(this Tweener t, bool isIndependentUpdate)
         {
             t.unscaled = isIndependentUpdate;
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        public static Tweener SetDelay(this Tweener t, float delay)
         {
             t.delay = delay;
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        public static Tweener SetLoops(this Tweener t, int loops, LoopType loopType)
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.loops = loops;
             t.loopType = loopType;
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
+        public static Tweener SetEase(this Tweener t, Ease ease, float amplitude, float period)
         {
             t.ease = ease;
             t.amplitude = amplitude;
@@ -227,13 +223,13 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
+        public static Tweener OnUpdate(this Tweener t, TweenCallback action)
         {
             t.onUpdate = action;
             return t;
         }
 
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static Tweener OnComplete(this Tweener t, TweenCallback action)
         {
             t.onComplete = action;
             return t;
@@ -283,7 +279,7 @@ namespace DG.Tweening
 
         // Shakes the scale by punch in a decaying oscillation (vibrato half-swings; elasticity scales the
         // swings past the start) and ends on the start scale.
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity = 1f)
         {
             Tweener tween = DOTween.Make<Vector3>(target, duration, () => target.localScale, v => target.localScale = v,
                 (s, p) =>
@@ -353,7 +349,7 @@ namespace DG.Tweening
             return DOTween.Kill(target, complete);
         }
 
-        public static int DOKill(this Material target, bool complete = false)
+        public static int DOKill(this Material target, bool complete)
         {
             return DOTween.Kill(target, complete);
         }

@@ -9,9 +9,7 @@ namespace UnityEngine.Advertisements
 {
     public enum UnityAdsShowCompletionState
     {
-        SKIPPED,
-        COMPLETED,
-        UNKNOWN
+        COMPLETED
     }
 
     public interface IUnityAdsShowListener

@@ -1,6 +1,6 @@
 // Stand-ins for the third-party scripts the game imports: EZCameraShake's CameraShaker, the Standard
 // Assets FollowTarget, CrossPlatformInputManager and move Joystick, the FadeObstructionsManager asset,
-// and anchors for the imported asset namespaces MeshBaker, MeshBaker.Behaviours and PathCreation.
+// and anchors for the imported asset namespaces MeshBaker(.Behaviours) and PathCreation.
 // They keep the values they are given; there is no camera, rendering or device input.
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,8 +11,7 @@ namespace EZCameraShake
     {
         public static CameraShaker Instance;
 
-        // The last shake asked for, and how many were asked for.
-        public float magnitude, roughness, fadeInTime, fadeOutTime;
+        // How many shakes were asked for.
         public int shakeCount;
 
         void Awake()
@@ -22,10 +21,6 @@ namespace EZCameraShake
 
         public void ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
-            this.magnitude = magnitude;
-            this.roughness = roughness;
-            this.fadeInTime = fadeInTime;
-            this.fadeOutTime = fadeOutTime;
             shakeCount++;
         }
     }
@@ -130,19 +125,15 @@ namespace UnityStandardAssets.CrossPlatformInput
     }
 
     // The Standard Assets move stick as the game modified it: JoystickCam marks it engaged while the
-    // aim stick is held.
+    // aim stick is held. There is no device input, and nothing reads the mark.
     public class Joystick : MonoBehaviour
     {
-        public bool engaging;
-
         public void SetEngaging()
         {
-            engaging = true;
         }
 
         public void SetDisengage()
         {
-            engaging = false;
         }
     }
 }
@@ -151,26 +142,13 @@ public class FadeObstructionsManager : MonoBehaviour
 {
     public static FadeObstructionsManager Instance { get; private set; }
 
-    // Objects that obstructions must never hide.
-    public List<GameObject> shouldBeVisible = new List<GameObject>();
-
     void Awake()
     {
         Instance = this;
     }
 
+    // Nothing is drawn, so no obstruction is ever faded and there is nothing to keep visible.
     public void RegisterShouldBeVisible(GameObject target)
-    {
-        if (!shouldBeVisible.Contains(target))
-        {
-            shouldBeVisible.Add(target);
-        }
-    }
-}
-
-namespace MeshBaker
-{
-    internal sealed class NamespaceAnchor
     {
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for Unity's animation (UnityEngine): Animator keeps its parameters (by name hash), the current
-// state per layer and the humanoid bones the host registers; a trigger that an AnimatorOverrideController maps
-// to a clip fires that clip's animation events through SendMessage. Nothing is animated.
+// Stand-in for Unity's animation (UnityEngine): Animator keeps its parameters (by name hash) and the humanoid
+// bones the host registers; a trigger that an AnimatorOverrideController maps to a clip fires that clip's
+// animation events through SendMessage. Nothing is animated.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public enum HumanBodyBones
     {
-        Hips,
         Spine,
         Chest,
         RightThumbProximal,
@@ -23,8 +22,6 @@ namespace UnityEngine
         public string functionName;
         public float time;
         public int intParameter;
-        public float floatParameter;
-        public string stringParameter;
     }
 
     public class AnimationClip : Object
@@ -57,11 +54,10 @@ namespace UnityEngine
         }
     }
 
+    // There is no state machine, so no named state is ever current.
     public struct AnimatorStateInfo
     {
-        internal string name;
-
-        public bool IsName(string name) => this.name == name;
+        public bool IsName(string name) => false;
     }
 
     public class Animator : Behaviour
@@ -69,7 +65,6 @@ namespace UnityEngine
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 
         [NonSerialized] Dictionary<int, float> parameters;
-        [NonSerialized] Dictionary<int, string> states;
         // Kept through Instantiate (remapped to the clone's bones).
         Transform[] bones = new Transform[(int)HumanBodyBones.LastBone];
 
@@ -93,9 +88,6 @@ namespace UnityEngine
         float Get(int id) => Params.TryGetValue(id, out float v) ? v : 0f;
 
         public void SetFloat(int id, float value) => Params[id] = value;
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-        public float GetFloat(int id) => Get(id);
-        public float GetFloat(string name) => Get(StringToHash(name));
 
         // Moves the stored value toward the target, closing 1 - e^(-deltaTime/dampTime) of the gap.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
@@ -106,17 +98,13 @@ namespace UnityEngine
 
         public void SetBool(int id, bool value) => Params[id] = value ? 1f : 0f;
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-        public bool GetBool(int id) => Get(id) != 0f;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
 
         public void SetInteger(int id, int value) => Params[id] = value;
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public int GetInteger(int id) => (int)Get(id);
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
 
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 
-        // There is no state machine: the trigger stays set (GetBool reads it) and its mapped clip's events fire.
+        // There is no state machine: the trigger stays set and its mapped clip's events fire.
         public void SetTrigger(int id)
         {
             Params[id] = 1f;
@@ -125,32 +113,18 @@ namespace UnityEngine
             {
                 foreach (AnimationEvent ev in clip.events)
                 {
-                    object arg = !string.IsNullOrEmpty(ev.stringParameter) ? ev.stringParameter
-                        : ev.floatParameter != 0f ? ev.floatParameter : (object)ev.intParameter;
                     Engine.After(ev.time, () =>
                     {
                         if (enabled)
                         {
-                            gameObject.SendMessage(ev.functionName, arg, SendMessageOptions.DontRequireReceiver);
+                            gameObject.SendMessage(ev.functionName, ev.intParameter, SendMessageOptions.DontRequireReceiver);
                         }
                     }, this);
                 }
             }
         }
 
-        // Makes stateName the current state of the layer (layer -1 means the base layer).
-        public void Play(string stateName, int layer = -1)
-        {
-            states ??= new Dictionary<int, string>();
-            states[Math.Max(layer, 0)] = stateName;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            string name = null;
-            states?.TryGetValue(layerIndex, out name);
-            return new AnimatorStateInfo { name = name };
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
 
         // Leaves recorder playback mode; the stand-in never records, so nothing is playing back.
         public void StopPlayback()

@@ -1,5 +1,5 @@
-// Stand-in for Unity's core helpers (UnityEngine): Time, Debug, Random, LayerMask, UnityException, yield
-// instructions, Coroutine, AsyncOperation, SendMessageOptions and the inspector attributes the game uses.
+// Stand-in for Unity's core helpers (UnityEngine): Time, Debug, Random, LayerMask, UnityException,
+// WaitForSeconds, Coroutine, AsyncOperation, SendMessageOptions and the inspector attributes the game uses.
 // Time is simulated by UnityStandIn.Engine (never the wall clock); Random is seeded so runs repeat.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float time => (float)now;
         public static float timeSinceLevelLoad => (float)(now - levelLoadAt);
 
         internal static void ResetState()
@@ -55,21 +54,19 @@ namespace UnityEngine
 
         // max is exclusive for ints, as in Unity.
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public struct LayerMask
     {
-        // The project's layer table (Unity's built-in layers plus the game's own).
+        // The layers the game names (Unity's built-in ones at their numbers, then the game's own).
         static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
-            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
-            { "Enemy", 8 }, { "Icon", 9 }
+            { "Default", 0 }, { "Ignore Raycast", 2 }, { "Enemy", 8 }, { "Icon", 9 }
         };
 
         int mask;
 
-        public int value { get => mask; set => mask = value; }
+        public int value => mask;
 
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
@@ -95,30 +92,27 @@ namespace UnityEngine
         public UnityException(string message) : base(message) { }
     }
 
-    public class YieldInstruction { }
-
     // Holds only the duration: the scheduler works out the deadline each time it is yielded.
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 
     // A running coroutine: a stack of enumerators (nested IEnumerator yields run inside it) and what it waits on.
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly System.Collections.IEnumerator routine;
         internal readonly Stack<System.Collections.IEnumerator> stack = new Stack<System.Collections.IEnumerator>();
         internal bool done;
         internal int readyFrame;      // not resumed before this frame
-        internal object wait;         // null, AsyncOperation or Coroutine
+        internal AsyncOperation wait; // null: none
         internal double until;        // scaled deadline for WaitForSeconds
 
         internal Coroutine(MonoBehaviour owner, System.Collections.IEnumerator routine)
@@ -140,8 +134,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) => this.header = header;
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -150,13 +143,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,6 +1,6 @@
-// Stand-in for Unity's Object.Instantiate (UnityEngine): clones a GameObject hierarchy (or the hierarchy of a
-// component, or a ScriptableObject). Each component is re-created with its parameterless constructor and its
-// serialized fields copied; references into the cloned hierarchy are remapped to the clones.
+// Stand-in for Unity's Object.Instantiate (UnityEngine): clones a GameObject hierarchy. Each component is
+// re-created with its parameterless constructor and its serialized fields copied; references into the cloned
+// hierarchy are remapped to the clones.
 //   Copied: fields declared in the stand-in's own types unless [NonSerialized]; in game types, public or
 //   [SerializeField] fields (Unity's rule). Never: readonly, delegates, engine state of Component/Behaviour/
 //   MonoBehaviour. Values: Object refs remapped or shared; arrays and List<T> copied; [Serializable] classes
@@ -16,31 +16,21 @@ namespace UnityEngine
 {
     public partial class Object
     {
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, default, default);
+        public static GameObject Instantiate(GameObject original) => Clone(original, null, false, default, default);
 
         // Parented under parent with the original's local pose.
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, default, default);
+        public static GameObject Instantiate(GameObject original, Transform parent) => Clone(original, parent, false, default, default);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
             => Clone(original, null, true, position, rotation);
 
         static readonly object Skip = new object();
 
-        static T Clone<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
+        static GameObject Clone(GameObject source, Transform parent, bool placed, Vector3 position, Quaternion rotation)
         {
-            if (!original)
+            if (!source)
                 throw new ArgumentException("The Object you want to instantiate is null.");
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject source = original as GameObject ?? (original as Component)?.go;
-            if (source is null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                map[original] = copy;
-                CopyFields(original, copy, map, 0);
-                copy.objName = original.objName + "(Clone)";
-                return (T)copy;
-            }
-
             GameObject root;
             Engine.suspended++;
             try
@@ -70,7 +60,7 @@ namespace UnityEngine
                 Engine.suspended--;
             }
             Engine.RefreshTree(root);   // Awake/OnEnable run inside the call (unless a scene is being built)
-            return (T)map[original];
+            return root;
         }
 
         static GameObject CloneTree(Transform src, Dictionary<Object, Object> map)
@@ -100,8 +90,8 @@ namespace UnityEngine
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
-            for (Type t = from.GetType(); t is not null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
-                && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+                t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

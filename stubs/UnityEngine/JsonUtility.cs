@@ -20,9 +20,7 @@ namespace UnityEngine
         private const int MaxDepth = 10;
         private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null)
             {
@@ -30,7 +28,7 @@ namespace UnityEngine
             }
             using (var stream = new MemoryStream())
             {
-                using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
+                using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
                 {
                     WriteObject(w, obj, obj.GetType(), 0);
                 }
@@ -93,11 +91,7 @@ namespace UnityEngine
 
         private static bool IsSerializable(Type t, bool allowCollection)
         {
-            if (t.IsPrimitive && t != typeof(IntPtr) && t != typeof(UIntPtr) && t != typeof(char))
-            {
-                return true;
-            }
-            if (t == typeof(string) || t.IsEnum)
+            if (t.IsPrimitive || t == typeof(string) || t.IsEnum)
             {
                 return true;
             }
@@ -111,8 +105,8 @@ namespace UnityEngine
                 return allowCollection && IsSerializable(element, false);
             }
             // Own [Serializable] classes and structs; not .NET's own types (Dictionary etc.), as in Unity.
-            return !t.IsAbstract && !t.IsInterface && t.IsDefined(typeof(SerializableAttribute), false)
-                && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal) && !typeof(Delegate).IsAssignableFrom(t);
+            return !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+                && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal);
         }
 
         private static Type ElementType(Type t)
@@ -162,10 +156,6 @@ namespace UnityEngine
             else if (type == typeof(double))
             {
                 w.WriteNumberValue((double)value);
-            }
-            else if (type == typeof(ulong))
-            {
-                w.WriteNumberValue((ulong)value);
             }
             else if (type.IsEnum || type.IsPrimitive)
             {

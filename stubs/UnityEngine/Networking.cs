@@ -1,6 +1,6 @@
 // Stand-in for Unity's web requests (UnityEngine.Networking), asset-bundle downloads only. There is no network:
 // a request serves only a bundle registered with Engine.RegisterBundle under its URL (progress rises over a
-// few steps of game time, then it is done); any other URL fails with an error and no content.
+// few steps of game time, then it is done); any other URL ends with no content.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,8 +16,7 @@ namespace UnityEngine.Networking
 
         readonly string url;
         UnityWebRequestAsyncOperation operation;
-        AssetBundle bundle;
-        internal string error;
+        internal AssetBundle bundle;
 
         internal UnityWebRequest(string url)
         {
@@ -37,12 +36,10 @@ namespace UnityEngine.Networking
         {
             if (!bundles.TryGetValue(url, out Dictionary<string, Object> assets))
             {
-                error = "Cannot resolve destination host";
                 operation.isDone = true;
                 return;
             }
             downloadProgress = Math.Min(1f, downloadProgress + 1f / Steps);
-            operation.progress = downloadProgress;
             if (downloadProgress < 1f)
             {
                 UnityStandIn.Engine.After(StepSeconds, Advance);
@@ -51,8 +48,6 @@ namespace UnityEngine.Networking
             bundle = new AssetBundle(assets);
             operation.isDone = true;
         }
-
-        internal AssetBundle Content => error == null ? bundle : null;
 
         internal static void Register(string url, Dictionary<string, Object> assets) => bundles[url] = assets;
 
@@ -71,7 +66,7 @@ namespace UnityEngine.Networking
     public static class DownloadHandlerAssetBundle
     {
         // Null while the request runs or when it failed (the game checks for null).
-        public static AssetBundle GetContent(UnityWebRequest www) => www.Content;
+        public static AssetBundle GetContent(UnityWebRequest www) => www.bundle;
     }
 }
 

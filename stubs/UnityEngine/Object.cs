@@ -227,7 +227,7 @@ namespace UnityEngine
         }
 
         // Every MonoBehaviour of the object, disabled ones too; nothing when the object is inactive.
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy || destroyed)
                 return;
@@ -265,7 +265,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => go.SendMessage(methodName, value, options);
     }
 

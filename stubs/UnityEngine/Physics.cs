@@ -9,10 +9,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     public abstract class Collider : Component
@@ -67,27 +64,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public float mass = 1f;
-        public bool useGravity = true;
         public bool isKinematic;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        // An impulse on a body of Unity's default mass, 1.
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         internal Collider hitCollider;
 
         public Collider collider => hitCollider;
@@ -109,21 +95,18 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        const int DefaultRaycastLayers = ~(1 << 2);   // all but Ignore Raycast
         const float Gravity = -9.81f;
 
         // Trigger pairs overlapping after the last step, keyed by the two collider ids.
         static readonly Dictionary<long, (Collider, Collider)> overlaps = new Dictionary<long, (Collider, Collider)>();
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo,
-            float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            return Cast(origin, Vector3.zero, direction, maxDistance, layerMask, out hitInfo);
+            return Cast(origin, Vector3.zero, direction, maxDistance, DefaultRaycastLayers, out hitInfo);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             return Cast(origin, Vector3.zero, direction, maxDistance, layerMask, out _);
         }
@@ -176,7 +159,7 @@ namespace UnityEngine
                 // Contact point: the nearest point of the hit box to the swept centre.
                 p = new Vector3(Math.Clamp(p.x, bc.x - bh.x, bc.x + bh.x), Math.Clamp(p.y, bc.y - bh.y, bc.y + bh.y),
                     Math.Clamp(p.z, bc.z - bh.z, bc.z + bh.z));
-                hit = new RaycastHit { point = p, normal = normal, distance = t, hitCollider = c };
+                hit = new RaycastHit { point = p, normal = normal, hitCollider = c };
             }
             return hit.hitCollider != null;
         }
@@ -247,10 +230,7 @@ namespace UnityEngine
                     continue;
                 }
                 Vector3 v = rb.velocity;
-                if (rb.useGravity)
-                {
-                    v.y += Gravity * dt;
-                }
+                v.y += Gravity * dt;
                 Vector3 move = v * dt;
                 // A falling body whose box was above a solid box's top and now sinks into it is put back on top.
                 float lift = 0f;

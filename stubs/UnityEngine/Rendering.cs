@@ -19,12 +19,6 @@ namespace UnityEngine
             colors = new Dictionary<string, Color>(source.colors);
         }
 
-        public Color color
-        {
-            get => GetColor("_Color");
-            set => SetColor("_Color", value);
-        }
-
         public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : default;
         public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
     }
@@ -34,8 +28,6 @@ namespace UnityEngine
         Material shared;
         // Instantiate leaves this false, so a clone makes its own copy on its first read of material.
         [NonSerialized] bool ownsMaterial;
-
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial
         {
@@ -59,18 +51,12 @@ namespace UnityEngine
                 }
                 return shared;
             }
-            set
-            {
-                shared = value;
-                ownsMaterial = true;
-            }
         }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class LineRenderer : Renderer
@@ -86,13 +72,7 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; }
-        public virtual int height { get; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         readonly int w, h;
         readonly Color[] pixels;
@@ -105,8 +85,8 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public override int width => w;
-        public override int height => h;
+        public int width => w;
+        public int height => h;
         public bool isReadable { get; private set; } = true;
 
         void CheckReadable()
@@ -146,7 +126,7 @@ namespace UnityEngine
             return Color.Lerp(bottom, top, fy);
         }
 
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
             if (makeNoLongerReadable)
             {
@@ -172,14 +152,11 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public int cullingMask { get; set; } = -1;
-
-        // The first enabled camera tagged "MainCamera".
-        public static Camera main => UnityStandIn.Engine.FindAll<Camera>().Find(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
+    // No input module raycasts, so nothing calls the filter through this interface.
     public interface ICanvasRaycastFilter
     {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 
     public static class RectTransformUtility

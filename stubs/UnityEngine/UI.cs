@@ -116,15 +116,8 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; this.value = m_Value; }
-        }
 
         public float maxValue
         {
@@ -132,11 +125,11 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; this.value = m_Value; }
         }
 
-        // Always kept inside [minValue, maxValue].
+        // Always kept inside [0, maxValue].
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Math.Clamp(value, m_MinValue, Math.Max(m_MinValue, m_MaxValue)); }
+            set { m_Value = Math.Clamp(value, 0f, Math.Max(0f, m_MaxValue)); }
         }
     }
 
@@ -189,18 +182,16 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
     }
 
+    // Hosts and tests call the handlers on the game's types, so nothing calls them through these interfaces.
     public interface IPointerDownHandler
     {
-        void OnPointerDown(PointerEventData eventData);
     }
 
     public interface IPointerUpHandler
     {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IDragHandler
     {
-        void OnDrag(PointerEventData eventData);
     }
 }
