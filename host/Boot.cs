@@ -31,14 +31,13 @@ namespace Host
             ui.loader = Ui("Loader", root.transform, false);
             World.Label(ui.loader, "Loading...");
             ui.joystickCanvas = Ui("JoystickCanvas", root.transform, false);
-            World.Stick<MoveStick>("MoveStick", ui.joystickCanvas.transform);
-            World.Stick<ShootStick>("ShootStick", ui.joystickCanvas.transform);
+            New<MoveStick>("MoveStick", ui.joystickCanvas.transform);
+            New<ShootStick>("ShootStick", ui.joystickCanvas.transform);
             ui.mainMenuHandler = Menu.Build(root.transform);
             ui.gameScreenHandler = Screens(root.transform);
             ui.popupHandler = Obj("Popup", root.transform, false).AddComponent<PopupHandler>();
             ui.popupHandler._3dObjects = new[] { ui.mainMenuHandler.playerGO, ui.mainMenuHandler.farmIconsPanelGO };
             Fill(ui.popupHandler);
-            Button(ui.popupHandler.transform, "Cancel");
 
             New<AudioManager>("AudioManager");
             New<AdsManager>("AdsManager");
@@ -104,7 +103,6 @@ namespace Host
             p.allMissionsCompleteScreen = Panel(p.playPanelScreen.transform, "MissionsComplete", "All missions done: the key opens the pen.");
             p.missionsPendingScreen = Panel(p.playPanelScreen.transform, "MissionsPending", "Finish the missions or buy the key.");
             p.playButton = Button(p.playPanelScreen.transform, "Play");
-            Button(p.playPanelScreen.transform, "BuyKey", "Buy key");
             Fill(p, p.playPanelScreen.transform, f => f.FieldType == typeof(Transform) || f.Name == "keyPriceText");
             p.changeGunPanelScreen = Ui("GunPanel", go.transform, false);
             p.equipButtonImg = Button(p.changeGunPanelScreen.transform, "Equip").GetComponent<Image>();
@@ -114,7 +112,6 @@ namespace Host
             p.buyBulletPanelScreen = Ui("AmmoPanel", go.transform, false);
             p.ammoParent = Ui("AmmoStore", p.buyBulletPanelScreen.transform).transform;
             Fill(p);
-            Button(go.transform, "Close");
             return p;
         }
     }

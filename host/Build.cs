@@ -4,7 +4,6 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandIn;
 
 namespace Host
 {

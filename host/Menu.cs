@@ -66,7 +66,6 @@ namespace Host
             g.weapons = Assets.Weapons;
             g.equipButtonImg = Button(panel, "equipButtonImg", "EQUIP").GetComponent<Image>();
             g.popUp = Boot.Panel(go.transform, "popUp", "Not enough coins");
-            g.popUpAmmo = Boot.Panel(go.transform, "popUpAmmo", "Not enough ammo");
             GameObject cow = Obj("GunsCow", panel);
             g.playerAnimator = cow.AddComponent<Animator>();
             g.leftHand = Hand(cow.transform, "LeftHand");
@@ -83,7 +82,7 @@ namespace Host
             return Fill(ui, null, f => f.Name.StartsWith("rescue"));
         }
 
-        // The farm icon button: its touch mask lets taps through only on the picture's opaque left half.
+        // The farm icon: its touch mask lets taps through only on the picture's opaque left half.
         static void FarmIcon(Transform parent)
         {
             Texture2D picture = new Texture2D(8, 8) { name = "Farm icon" };
@@ -96,7 +95,6 @@ namespace Host
             }
             Image icon = New<Image>("FarmIcon", parent);
             icon.sprite = Sprite.Create(picture, new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
-            icon.gameObject.AddComponent<Button>();
             icon.gameObject.AddComponent<AlphaButtonClickMask>();
         }
 
@@ -117,7 +115,6 @@ namespace Host
         {
             GameObject icon = Engine.Asset(name);
             icon.AddComponent<RectTransform>();
-            icon.AddComponent<Image>();
             icon.AddComponent<Button>();
             Image img = New<Image>("Icon", icon.transform);
             Text(Ui("Badge", img.transform).transform, "Counter");

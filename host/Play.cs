@@ -59,7 +59,6 @@ namespace Host
             Stage<PenHUD>(pen, Assets.Pens[p]);
             pen.enemyPrefabs = new[] { Assets.Minions[p] };
             pen.spawnPoints = SpawnPoints(20);
-            pen.bossToSpawn = Assets.Bosses[p];
             GameObject boss = Object.Instantiate(Assets.Bosses[p], new Vector3(0, 0, 18), Quaternion.identity);
             boss.tag = "Boss";
 
@@ -123,7 +122,6 @@ namespace Host
             JoystickCam cam = Ui("CameraStick", controls).AddComponent<JoystickCam>();
             New<Image>("Knob", cam.transform);
             cam.aim = manager._Player.aimTransform;
-            cam.spineDirection = manager._Player.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Spine);
             cam.shootScale = new Vector3(1.2f, 1.2f, 1.2f);
             cam.alphaDefault = 0.5f;
             cam.alphaActive = 1f;
@@ -136,7 +134,6 @@ namespace Host
                 pen.missionCompleteScreen = Ui("MissionComplete", canvas.transform, false);
                 Many<Image>(pen.missionCompleteScreen.transform, "Star", 3);
                 World.Label(pen.missionCompleteScreen, "Pen complete!");
-                Button(pen.missionCompleteScreen.transform, "Done");
             }
             Fill(hud);
 
@@ -154,12 +151,8 @@ namespace Host
             ui.coinsText = Text(t, "RunCoins");
             ui.farmGameOverScreen = Boot.Panel(t, "GameOverScreen", "Game over");
             ui.gameover_friendsImage = Many<Image>(ui.farmGameOverScreen.transform, "Friend", 5);
-            ui.farmIcons = Objs(ui.farmGameOverScreen.transform, "FarmIcon", 4);
             ui.farmCompleteScreen = Boot.Panel(t, "FarmCompleteScreen", "Farm complete!");
-            ui.farmcomplete_friendsImage = Many<Image>(ui.farmCompleteScreen.transform, "Friend", 5);
             ui.penCompleteScreen = Boot.Panel(t, "PenCompleteScreen", "Pen complete!");
-            ui.friendsImage = Many<Image>(ui.penCompleteScreen.transform, "Friend", 5);
-            Fill(ui, ui.penCompleteScreen.transform, f => f.Name.StartsWith("friend") || f.Name == "_penCompletedUIText");
             ui.teleporterScreen = Boot.Panel(t, "TeleporterScreen", "Teleporter");
             ui.keySpawnedScreen = Boot.Panel(t, "KeySpawnedScreen", "The key has appeared!");
             ui.rewardedAdsPopupScreen = Boot.Panel(t, "RewardedAdsScreen", "Watch an ad to double the reward");

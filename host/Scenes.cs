@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityStandIn;
 using static Host.Build;
 
@@ -10,8 +9,8 @@ namespace Host
     // store's key product and the two asset bundles the pen download asks for.
     public static class Scenes
     {
-        public const string EnvironmentBundle = "https://bundles.example/assetbundles/test/environment";
-        public const string PenBundle = "https://bundles.example/assetbundles/test/pen1";
+        const string EnvironmentBundle = "https://bundles.example/assetbundles/test/environment";
+        const string PenBundle = "https://bundles.example/assetbundles/test/pen1";
 
         public static void RegisterAll()
         {
@@ -34,10 +33,9 @@ namespace Host
         }
 
         // "UI": the persistent menu shows over it; the scene holds the farm select, the pen screens' tabs and
-        // totals (PenUIManager) and the event system.
+        // totals (PenUIManager).
         static void MainMenu()
         {
-            New<EventSystem>("EventSystem");
             New<SceneSelect>("SceneSelect");
             PenUIManager pen = Ui("PenUI").AddComponent<PenUIManager>();
             string[] tabs = { "cowPanelButtonTransform", "Coins", "bulletsPanelButtonTransform", "Bullets",

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandIn;
 using static Host.Build;
@@ -35,27 +34,25 @@ namespace Host
             PlayerController cow = World.Cow(Vector3.zero, World.Bullets(), true);
             World.MainCamera(cow.transform);
             World.Coins();
-            New<EventSystem>("EventSystem");
             Destructible barrel = World.Breakable("Barrel", Destructible.DestructibleType.BARREL, new Vector3(0, 0, 26), 0, 10);
             World.Trigger("BarrelVicinity", "BarrelVicinity", new Vector3(0, 1, 26), new Vector3(5, 2, 5));
             GameObject grass = World.Trigger("Grass", "Grass", new Vector3(6, 0.5f, 22), new Vector3(3, 1, 3));
             grass.AddComponent<GrassPatch>();
 
             TutorialUI banner = Ui("TutorialUI").AddComponent<TutorialUI>();
-            banner.healthBoxCollider = cow.GetComponent<BoxCollider>();
-            Fill(banner);
+            // Nothing reads healthBoxCollider: no blank collider is made for it.
+            Fill(banner, null, f => f.Name != "healthBoxCollider");
 
             DialogHandler d = Ui("Tutorial").AddComponent<DialogHandler>();
             Transform t = d.transform;
             d.tManager = Obj("TutorialManager").AddComponent<TutorialManager>();
             d.tManager.dialogs = Dialogs;
-            d.startPos = d.playerTransform = cow.transform;
+            d.startPos = cow.transform;
             d.barrelTransform = d.targetPos = barrel.transform;
             d.grassTransform = grass.transform;
             d.grassCollider = grass.GetComponent<BoxCollider>();
             d.enemies = Assets.TutorialEnemy;
             d.pos_1 = World.At("EnemyPos1", new Vector3(0, 0, 40)).transform;
-            d.pos_2 = World.At("EnemyPos2", new Vector3(5, 0, 40)).transform;
             d._animSpeed = 0.3f;
             d.blackOverlay = new Color(0, 0, 0, 0.8f);
             d.transparentOverlay = new Color(0, 0, 0, 0);
@@ -82,19 +79,17 @@ namespace Host
             d.scene_11_mission_button = Button(t, "MissionButton", "Missions").gameObject;
 
             d.main_joystick_panel = Ui("Joysticks", t);
-            d.left_joystick_panel = World.Stick<MoveStick>("MoveStick", d.main_joystick_panel.transform).gameObject;
-            d.right_joystick_panel = World.Stick<ShootStick>("ShootStick", d.main_joystick_panel.transform).gameObject;
+            d.left_joystick_panel = New<MoveStick>("MoveStick", d.main_joystick_panel.transform).gameObject;
+            d.right_joystick_panel = New<ShootStick>("ShootStick", d.main_joystick_panel.transform).gameObject;
             d.power_button = Button(d.main_joystick_panel.transform, "PowerButton", "Power").gameObject;
 
             d.gunPanelGO = Ui("GunPanel", t, false);
             GunSwitch guns = d.gunPanelGO.AddComponent<GunSwitch>();
             guns.gunSlots = new[] { GunSlot(d.gunPanelGO.transform, "GunSlot") };
-            guns.cowAnimator = cow.GetComponent<Animator>();
             guns.gunSprites = Assets.GunSprites;
             Fill(guns);
 
             d.allSetPopup = Boot.Panel(t, "AllSet", "All set! Now save your friends.");
-            Button(d.allSetPopup.transform, "PlayButton", "Play");
             d.skipButton = Button(t, "SkipButton", "Skip").gameObject;
             Fill(d);
         }

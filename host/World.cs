@@ -78,16 +78,11 @@ namespace Host
             cow.rightHand = right;
             cow.aimTransform = aim;
             cow.isTutorial = tutorial;
-            cow.spawnPositions = new Transform[0];
             cow.waitBeforeFall = 1f;
             GameObject bar = Ui("HealthBar", player.transform);
             cow.healthSlider = bar.AddComponent<Slider>();
             cow.healthSlider.maxValue = 100;
             cow.targetIndicator = Obj("TargetIndicator", player.transform).transform;
-            cow.target = aim.GetChild(0);
-            cow.extraParent = rig.transform;
-            cow.target_1 = aim.GetChild(0);
-            cow.mat = new Material { name = "Cow" };
             return cow;
         }
 
@@ -188,15 +183,6 @@ namespace Host
             go.AddComponent<UnityStandardAssets.Utility.FollowTarget>().target = cow;
             go.AddComponent<EZCameraShake.CameraShaker>();
             return cam;
-        }
-
-        // A stick of the given kind on a panel (a knob child, as the sticks are drawn).
-        public static T Stick<T>(string name, Transform parent) where T : JoystickController
-        {
-            T stick = New<T>(name, parent);
-            stick.gameObject.AddComponent<Image>();
-            New<Image>("Knob", stick.transform);
-            return stick;
         }
 
         public static TextMeshProUGUI Label(GameObject go, string text)

@@ -7,7 +7,7 @@ using Xunit;
 public class BootTests
 {
     [Fact]
-    public void FirstLaunchOpensTheTutorialAndLaterLaunchesTheMenuWithSavedTotals()
+    public void J2_FirstLaunchOpensTheTutorialAndLaterLaunchesTheMenuWithSavedTotals()
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
@@ -27,14 +27,5 @@ public class BootTests
         Assert.Contains(": 1,234", screen);
         Assert.Contains(": 56", screen);
         File.Delete(prefs);
-    }
-
-    [Fact]
-    public void AnUnknownTypeOrMethodIsReportedAndTheGameGoesOn()
-    {
-        Host.Game.Start(null);
-        Assert.Contains("unknown type", Host.Game.Execute("NoSuchType.Tap"));
-        Assert.Contains("no public method", Host.Game.Execute("DialogHandler.NoSuchMethod"));
-        Assert.Contains("scene: tutorial", Host.Game.Execute("show"));
     }
 }

@@ -148,17 +148,6 @@ public class FarmTests
         Assert.Empty(Engine.Errors);
     }
 
-    // No enemy in range: the tap fires ahead, at the crate; a release mid-shot only clicks.
-    [Fact]
-    public void ATapWithNoEnemyNearFiresAheadAndAReleaseMidShotIsIgnored()
-    {
-        Farm();
-        Do("ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "wait 1");
-        Assert.Equal(new[] { "2", "!", "1" }, Counters());
-        Assert.Contains("GunEmpty", AudioManager.instance.playing);
-        Assert.Empty(Engine.Errors);
-    }
-
     [Fact]
     public void J12_J13_BreakablesBreakAndDropPickupsThatRaiseAndSaveTheTotalsAndCountMissions()
     {

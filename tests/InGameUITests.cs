@@ -16,7 +16,7 @@ public class InGameUITests
     }
 
     [Fact]
-    public void ScreensAndAnimationEventsShowHideHoldAndPause()
+    public void J32_ScreensAndAnimationEventsShowHideHoldAndPause()
     {
         InGameUI ui = Farm1();
         Host.Game.Execute("InGameUI.OnAnimationStart 0.8");

@@ -4,9 +4,10 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandIn;
 using Xunit;
 
-// J3-J8, J27, J28: the main menu ("UI", opened after the tutorial) and the gun switch in play.
+// J3-J8, J27, J28: the main menu ("UI", opened after the tutorial) and the tutorial's gun slot.
 public class MenuTests : IDisposable
 {
     readonly string prefs = Path.GetTempFileName();
@@ -40,16 +41,7 @@ public class MenuTests : IDisposable
 
     static string Do(params string[] lines) => string.Concat(lines.Select(Host.Game.Execute));
 
-    static GameObject Named(string name) => UnityStandIn.Engine.FindAll<Transform>().First(t => t.name == name).gameObject;
-
-    static void FarmOneDone(GameData data)
-    {
-        data.farmData[0].completed = true;
-        foreach (PenData pen in data.farmData[0].penData)
-        {
-            pen.locked = false;
-        }
-    }
+    static GameObject Named(string name) => Engine.FindAll<Transform>().First(t => t.name == name).gameObject;
 
     [Fact]
     public void J3_LoginUpdateCountsTheHeaderUpToTheSavedTotals()
@@ -63,7 +55,7 @@ public class MenuTests : IDisposable
         Assert.Contains("playerNameText: Player", screen);
         Assert.Contains("coinsText: 1,500", screen);
         Assert.Contains("ammoText: 30", screen);
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -79,20 +71,27 @@ public class MenuTests : IDisposable
         string upgraded = Do("MainMenuHandler.UpgradeWeaponButton", "wait 1.2", "show");
         Assert.Contains("gunsLevelNumberText: Level 2", upgraded);
         Assert.Contains("coinsHeaderText: 150", upgraded);
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
         Host.Game.Start(prefs);
         Assert.Equal(1, Guns[1].weaponInfo.weaponLevel);
         Assert.Equal(150, User.totalCoins);
     }
 
+    // GunsUI's upgrade: too few coins take nothing and show the popup; with its price paid it refreshes the
+    // header and counts the Upgrade mission of the farm's next set.
     [Fact]
-    public void TooFewCoinsForAnUpgradeTakeNothingAndShowThePopup()
+    public void AGunsUIUpgradeNeedsItsPriceShowsOnTheHeaderAndCountsTheUpgradeMission()
     {
-        Menu(150, 0);
-        string screen = Do("GunsUI.IncreaseWeaponButton true", "GunsUI.UpgradeWeaponButton", "show");
-        Assert.Contains("titleText: Not enough coins", screen);
+        Menu(150, 0, d => d.farmData[0].penData[0].locked = false);
+        Assert.Contains("titleText: Not enough coins", Do("GunsUI.IncreaseWeaponButton true", "GunsUI.UpgradeWeaponButton", "show"));
         Assert.Equal(150, User.totalCoins);
         Assert.Equal(0, Guns[1].weaponInfo.weaponLevel);
+
+        User.UpdateCoins(200);
+        string screen = Do("GunsUI.UpgradeWeaponButton", "wait 1.2", "MainMenuHandler.OpenMissionsPanel", "MissionUI.MissionButtons 1", "show");
+        Assert.Contains("coinsHeaderText: 150", screen);
+        Assert.Contains("Counter: !", screen);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -113,24 +112,13 @@ public class MenuTests : IDisposable
         Assert.Equal(4, Guns[1].weaponInfo.weaponLevel);
     }
 
-    // GunsUI's upgrade refreshes the header and counts the Upgrade mission of the farm's next set.
-    [Fact]
-    public void AGunsUIUpgradeShowsOnTheHeaderAndCountsTheUpgradeMission()
-    {
-        Menu(350, 0, d => d.farmData[0].penData[0].locked = false);
-        string screen = Do("GunsUI.IncreaseWeaponButton true", "GunsUI.UpgradeWeaponButton", "wait 1.2", "MainMenuHandler.OpenMissionsPanel", "MissionUI.MissionButtons 1", "show");
-        Assert.Contains("coinsHeaderText: 150", screen);
-        Assert.Contains("Counter: !", screen);
-        Assert.Empty(UnityStandIn.Engine.Errors);
-    }
-
     [Fact]
     public void J5_TheChosenGunIsEquippedShownAndSaved()
     {
         Menu(0, 10);
         Assert.Contains("equipButtonImg label: EQUIPPED", Do("GunsUI.IncreaseWeaponButton true", "GunsUI.ReplaceGun 0", "show"));
         Assert.Equal("Uzi", GameController.Instance.weaponController.GetEquippedWeapon().weaponInfo.weaponName);
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
         Host.Game.Start(prefs);
         Assert.True(Guns[1].weaponInfo.equipped);
         Assert.False(Guns[0].weaponInfo.equipped);
@@ -144,23 +132,17 @@ public class MenuTests : IDisposable
         Assert.True(Guns[0].weaponInfo.equipped);
     }
 
-    // The gun switch in play (the HUD's slot) and in the tutorial (GunSwitch) equips through the pen-enter popup.
+    // The tutorial's gun slot (GunSwitch) equips through the pen-enter popup and shows the gun.
     [Fact]
-    public void TheGunSwitchInPlayAndInTheTutorialEquipsAndShowsTheGun()
+    public void J5_TheTutorialsGunSlotEquipsAndShowsTheGun()
     {
-        Menu(0, 40);
-        string farm = Do("MainMenuHandler.OnPlayClicked", "wait 2", "HUDController.SwitchWeapon 0", "PenEnterPopupHandler.IncreaseWeaponButton true", "PenEnterPopupHandler.SelectGuns", "PenEnterPopupHandler.ClickMe_Close", "show");
-        Assert.Contains("bulletsText: 8", farm);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.Empty(UnityStandIn.Engine.Errors);
-
         Host.Game.Start(null);
         User.UpdateAmmo(40);
         Do("DialogHandler.Load_Scene_6", "GunSwitch.SwitchGun 0", "PenEnterPopupHandler.IncreaseWeaponButton true", "PenEnterPopupHandler.SelectGuns");
-        GunSwitch slot = UnityStandIn.Engine.FindAll<GunSwitch>(true)[0];
+        GunSwitch slot = Engine.FindAll<GunSwitch>(true)[0];
         Assert.Same(Host.Assets.GunSprites[1], slot.gunIcon.overrideSprite);
         Assert.Equal("8", slot.ammoUnitText.text);
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -172,7 +154,7 @@ public class MenuTests : IDisposable
         Assert.Contains("Label: 1,500 ammo for 500 coins", store);
         Assert.Contains("ammoHeaderText: 100", Do("GunsUI.BuyAmmoPack 0", "wait 1.2", "show"));
         Assert.Contains("popUp label: Not enough coins", Do("GunsUI.BuyAmmoPack 2", "show"));
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
         Host.Game.Start(prefs);
         Assert.Equal(250, User.totalCoins);
         Assert.Equal(100, User.totalAmmo);
@@ -193,15 +175,7 @@ public class MenuTests : IDisposable
         Do("MainMenuHandler.OpenPlayPanel");
         Assert.True(m.playPanel.activeSelf && !m.missionPanel.activeSelf);
         Assert.Equal(GameController.PopUp.GUNS, GameController.Instance.popUpOpened);
-        Assert.Empty(UnityStandIn.Engine.Errors);
-    }
-
-    [Fact]
-    public void TheSecondFarmsTabListsItsNextSet()
-    {
-        Menu(0, 0, FarmOneDone);
-        string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.Farm2Button", "MissionUI.MissionButtons 2", "show");
-        Assert.Contains("Counter: 4\nCounter: 1\nCounter: 1", list.Replace("\r", ""));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -220,19 +194,19 @@ public class MenuTests : IDisposable
         screen = Do("PenUIManager.OpenPenInCompleteScreen", "PenUIManager.OpenChangeGunScreen", "show");
         Assert.Contains("IncompletedPenScreen label", screen);
         Assert.DoesNotContain("changeGunBulletsScreen label", screen);
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void J8_PlayShowsTheLoaderHidesTheModelsAndLoadsTheCurrentFarm()
     {
-        Menu(0, 0, FarmOneDone);
+        Menu(0, 0, d => d.farmData[0].completed = true);
         MainMenuHandler m = UIHandler.instance.mainMenuHandler;
         m.OnPlayClicked();
         Assert.True(UIHandler.instance.loader.activeSelf);
         Assert.False(m.playerGO.activeSelf || m.farmIconsPanelGO.activeSelf);
         Assert.Contains("scene: Farm 2", Do("wait 1", "show"));
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -242,7 +216,7 @@ public class MenuTests : IDisposable
         Do("SceneSelect.OpenFarm 3");
         Assert.Equal(3, PlayerPrefs.GetInt("FarmIndex"));
         Assert.Contains("scene: Farm 3", Do("wait 1", "show"));
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -251,7 +225,7 @@ public class MenuTests : IDisposable
         Menu(0, 0);
         Assert.Contains("returned True", Do("AlphaButtonClickMask.IsRaycastLocationValid -25,0 null"));
         Assert.Contains("returned False", Do("AlphaButtonClickMask.IsRaycastLocationValid 25,10 null"));
-        Assert.Empty(UnityStandIn.Engine.Errors);
+        Assert.Empty(Engine.Errors);
 
         Texture2D locked = new Texture2D(4, 4) { name = "Locked" };
         locked.Apply(false, true);

@@ -30,18 +30,19 @@ public class MissionTests
     }
 
     [Fact]
-    public void MissionsCountDownPayTheDoubledRewardAndAreRestoredAfterARestart()
+    public void J14_MissionsCountDownPayTheDoubledRewardAndAreRestoredAfterARestart()
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
         Farm1(prefs);
         Assert.Equal(new[] { "2", "1", "1" }, Counters(Host.Game.Execute("show")));
 
-        // The cow shoots the crate in front of it.
-        Host.Game.Execute("ShootStick.OnPointerDown 0,0");
-        Host.Game.Execute("wait 3");
-        Host.Game.Execute("ShootStick.OnPointerUp 0,0");
-        Host.Game.Execute("wait 1");
+        // No enemy near: a tap fires ahead, at the crate; a second tap mid-shot only clicks.
+        foreach (string line in new[] { "ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "wait 1" })
+        {
+            Host.Game.Execute(line);
+        }
+        Assert.Contains("GunEmpty", AudioManager.instance.playing);
         string screen = Host.Game.Execute("show");
         Assert.Equal(new[] { "2", "!", "1" }, Counters(screen));
         Assert.Contains("messageText: Mission completed!", screen);
@@ -82,7 +83,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void EncodeMissionPacksTypePrimarySecondaryAndTerritoryIntoOneId()
+    public void J31_EncodeMissionPacksTypePrimarySecondaryAndTerritoryIntoOneId()
     {
         OMission mission = new OMission();
         mission.missionData = OMissionData.GetMissionData(MissionTypes.Collect, PrimaryParam.Brown_Bear, SecondaryParam.GrenadeLauncher, Territory.Land);

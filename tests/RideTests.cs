@@ -6,15 +6,7 @@ using Xunit;
 // J23 stones, J24 boats, J25 tutorial, J26 pen download.
 public class RideTests
 {
-    static string Run(params string[] lines)
-    {
-        string output = "";
-        foreach (string line in lines)
-        {
-            output += Host.Game.Execute(line);
-        }
-        return output;
-    }
+    static string Run(params string[] lines) => string.Concat(System.Array.ConvertAll(lines, Host.Game.Execute));
 
     // Past the tutorial, straight into a scene.
     static PlayerController Open(string scene)
