@@ -13,26 +13,20 @@ public class AIController : MonoBehaviour
     bool hold;
 
     // Read by every enemy each frame, so enemies spawned while held wait too.
-    public static bool EnemiesHeld
-    {
-        get { return GameManager.Instance != null && GameManager.Instance._AIController != null && GameManager.Instance._AIController.hold; }
-    }
+    public static bool EnemiesHeld { get { return GameManager.Instance != null && GameManager.Instance._AIController.hold; } }
 
     public void HoldEnemies(bool _hold)
     {
         hold = _hold;
     }
 
+    void Start()
+    {
+        effects = new EnemyEffects(effectPoolSize, deathEffect);
+    }
+
     public void EnemyDied(Vector3 position)
     {
-        if (deathEffect == null)
-        {
-            return;
-        }
-        if (effects == null)
-        {
-            effects = new EnemyEffects(effectPoolSize, deathEffect);
-        }
         effects.PlayEffect(position, effectTime);
     }
 }

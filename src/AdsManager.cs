@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -12,6 +11,7 @@ public class AdsManager : MonoBehaviour, IUnityAdsShowListener
 
     public static AdsManager instance;
 
+    AdsStates pendingState;
     int pendingAmount;
 
     void Awake()
@@ -21,6 +21,7 @@ public class AdsManager : MonoBehaviour, IUnityAdsShowListener
 
     public void ShowRewardedAd(AdsStates state, int amount)
     {
+        pendingState = state;
         pendingAmount = amount;
         Advertisement.Show(state.ToString(), this);
     }
@@ -34,7 +35,7 @@ public class AdsManager : MonoBehaviour, IUnityAdsShowListener
         }
         UserData user = GameController.Instance.userData;
         GameScreenHandler screens = UIHandler.instance.gameScreenHandler;
-        switch ((AdsStates)Enum.Parse(typeof(AdsStates), placementId))
+        switch (pendingState)
         {
             case AdsStates.MissionPopup:
                 // The reward screen doubles the claimed reward; InGameUI's own screen pays the bonus.
@@ -45,14 +46,13 @@ public class AdsManager : MonoBehaviour, IUnityAdsShowListener
                 else
                 {
                     user.UpdateCoins(pendingAmount);
-                    InGameUI inGame = FindObjectOfType<InGameUI>();
-                    if (inGame != null) inGame.CloseRewardedAdsScreen();
+                    FindObjectOfType<InGameUI>().CloseRewardedAdsScreen();
                 }
                 break;
             case AdsStates.PenDefeat:
             case AdsStates.FarmDefeat:
                 user.UpdateCoins(pendingAmount);
-                UIHandler.instance.DisableGamePopups(placementId == AdsStates.PenDefeat.ToString() ? screens.penOverPop : screens.farmGameOverPanel);
+                UIHandler.instance.DisableGamePopups(pendingState == AdsStates.PenDefeat ? screens.penOverPop : screens.farmGameOverPanel);
                 UIHandler.instance.joystickCanvas.SetActive(true);
                 FindObjectOfType<PlayerController>().Respawn();
                 FindObjectOfType<InGameUI>().EnableEnemies();

@@ -18,14 +18,10 @@ public class AmmoData
 
     /// <summary>
     /// Takes the pack's price in coins and adds its ammo, both saved; false when the coins do not
-    /// reach or there is no such pack.
+    /// reach.
     /// </summary>
     public bool BuyAmmo(int index)
     {
-        if (data == null || index < 0 || index >= data.ammoPacks.Length)
-        {
-            return false;
-        }
         AmmoPack pack = data.ammoPacks[index];
         UserData user = GameController.Instance.userData;
         if (user.totalCoins < pack.price)

@@ -2,7 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -10,9 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class BattleCowExt
 {
-    /// <summary>
-    /// Counts the label from one number to another over a second of unscaled time.
-    /// </summary>
+    // Counts the label from one number to another over a second of unscaled time.
     public static IEnumerator CountTo(int from, int to, TextMeshProUGUI label)
     {
         for (float t = 0; t < 1; t += Time.unscaledDeltaTime)
@@ -24,20 +21,15 @@ public static class BattleCowExt
     }
 
     /// <summary>
-    /// Lists the ammo packs under the parent: one entry per pack ("AmmoPack i", an icon button
-    /// with a label child) that buys the pack when pressed. Existing entries are refreshed.
+    /// Lists the ammo packs under the parent: child i (an icon button with a label child) buys
+    /// pack i when pressed. Entries made before are refreshed.
     /// </summary>
     public static void InitStore(this Transform ammoParent, PurchaseData data)
     {
-        if (ammoParent == null || data == null || data.ammoPacks == null)
-        {
-            return;
-        }
         AmmoData buyer = new AmmoData(data, null);
         for (int i = 0; i < data.ammoPacks.Length; i++)
         {
-            Transform entry = FindChild(ammoParent, "AmmoPack " + i);
-            if (entry == null)
+            if (i == ammoParent.childCount)
             {
                 GameObject entryObject = new GameObject("AmmoPack " + i);
                 entryObject.AddComponent<Image>();
@@ -54,46 +46,32 @@ public static class BattleCowExt
                 label.transform.SetParent(entryObject.transform);
                 entryObject.transform.SetParent(ammoParent);
                 entryObject.transform.localScale = Vector3.one;
-                entry = entryObject.transform;
             }
+            Transform entry = ammoParent.GetChild(i);
             AmmoPack pack = data.ammoPacks[i];
             entry.GetComponent<Image>().sprite = pack.icon;
             entry.GetChild(0).GetComponent<TextMeshProUGUI>().text = pack.ammo.ToString("N0") + " ammo for " + pack.price.ToString("N0") + " coins";
         }
     }
 
-    static Transform FindChild(Transform parent, string childName)
-    {
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            if (parent.GetChild(i).name == childName)
-            {
-                return parent.GetChild(i);
-            }
-        }
-        return null;
-    }
-
     /// <summary>
     /// COINS: an upgrade of the weapon for price; when the coins reach, they are taken and saved.
-    /// Refused at the last tier. AMMO: whether the ammo covers one shot of the weapon; nothing is
-    /// taken. A refusal is told in the message popup.
+    /// Refused at the last tier (price 0). AMMO: whether the ammo covers one shot of the weapon;
+    /// nothing is taken. A refusal is told in the message popup.
     /// </summary>
     public static bool CanPurchase(GameController.PurchaseType type, Weapon weapon, int price)
     {
         UserData user = GameController.Instance.userData;
-        GameController.Instance.purchaseType = type;
         if (type == GameController.PurchaseType.AMMO)
         {
-            int conversion = weapon.weaponDetails.weaponUpgrades[0].conversion;
-            if (conversion <= 0 || user.totalAmmo >= conversion)
+            if (user.totalAmmo >= weapon.weaponDetails.weaponUpgrades[0].conversion)
             {
                 return true;
             }
             ShowMessage("Not enough ammo", "Buy ammo to use the " + weapon.weaponInfo.weaponName + ".");
             return false;
         }
-        if (price <= 0 || weapon.weaponInfo.weaponLevel >= weapon.weaponDetails.weaponUpgrades.Length - 1)
+        if (price <= 0)
         {
             ShowMessage("Fully upgraded", "The " + weapon.weaponInfo.weaponName + " is at its last level.");
             return false;
@@ -108,9 +86,7 @@ public static class BattleCowExt
         return true;
     }
 
-    /// <summary>
-    /// Shows the saved coins and ammo on the menu header and the HUD.
-    /// </summary>
+    // Shows the saved coins and ammo on the menu header and the HUD.
     public static void UpdateHeaderUI()
     {
         UserData user = GameController.Instance.userData;
@@ -159,25 +135,15 @@ public static class BattleCowExt
         gameObject.SetActive(active);
     }
 
-    /// <summary>
-    /// Turns toward the yaw (radians) a step per frame, faster with a higher speed.
-    /// </summary>
+    // Turns toward the yaw (radians) a step per frame, faster with a higher speed.
     public static void Rotate(this Transform transform, float yaw, float speed)
     {
         transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, yaw * Mathf.Rad2Deg, 0), Time.deltaTime * speed);
     }
 
-    /// <summary>
-    /// Turns to the yaw (radians) over duration seconds, then calls onComplete if given.
-    /// </summary>
-    public static void Rotate(this Transform transform, float yaw, float duration, UnityAction onComplete)
+    // Turns to the yaw (radians) over duration seconds, then calls onComplete if given.
+    public static void Rotate(this Transform transform, float yaw, float duration, TweenCallback onComplete)
     {
-        transform.DORotateQuaternion(Quaternion.Euler(0, yaw * Mathf.Rad2Deg, 0), duration).OnComplete(() =>
-        {
-            if (onComplete != null)
-            {
-                onComplete();
-            }
-        });
+        transform.DORotateQuaternion(Quaternion.Euler(0, yaw * Mathf.Rad2Deg, 0), duration).OnComplete(onComplete);
     }
 }

@@ -15,10 +15,6 @@ public class CollectibleMagnet : MonoBehaviour
     void Update()
     {
         PlayerController cow = GameManager.Instance != null ? GameManager.Instance._Player : FindObjectOfType<PlayerController>();
-        if (cow == null)
-        {
-            return;
-        }
         Vector3 toCow = cow.transform.position - transform.position;
         if (Vector3.Magnitude(toCow) <= magnetRange)
         {

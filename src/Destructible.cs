@@ -57,18 +57,11 @@ public class Destructible : MonoBehaviour
                 break;
             
             case DestructibleType.BARREL:
+                // The barrel stands in the tutorial: it counts no mission and moves the dialog on.
                 AudioManager.instance.PlaySound("CrateBreak");
                 Instantiate(destroyedVersion, transform.position, transform.rotation);
-                if (GameManager.Instance)
-                {
-                    if (ammo > 0)
-                        GameManager.Instance._CoinController.GiveAmmo(transform.position, ammo, MissionEnums.SecondaryParam.Barrel);
-                }
-                else
-                {
-                    FindObjectOfType<DialogHandler>().OnBarrelExploded();
-                    FindObjectOfType<CoinController>().GiveAmmo(transform.position, 10, MissionEnums.SecondaryParam.Enemy);
-                }
+                FindObjectOfType<DialogHandler>().OnBarrelExploded();
+                FindObjectOfType<CoinController>().GiveAmmo(transform.position, 10, MissionEnums.SecondaryParam.Enemy);
                 Destroy(gameObject);
                 break;
 

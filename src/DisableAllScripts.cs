@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// On character prefabs: a preview copy switches off its scripts and colliders so it only stands there.
+/// On character prefabs: a preview copy switches off its scripts so it only stands there.
 /// </summary>
 public class DisableAllScripts : MonoBehaviour
 {
@@ -13,10 +13,6 @@ public class DisableAllScripts : MonoBehaviour
             {
                 script.enabled = false;
             }
-        }
-        foreach (Collider shape in GetComponentsInChildren<Collider>())
-        {
-            shape.enabled = false;
         }
     }
 }

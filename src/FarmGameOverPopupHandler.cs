@@ -15,9 +15,7 @@ public class FarmGameOverPopupHandler : MonoBehaviour
 
     int myCoinInt;
 
-    /// <summary>
-    /// farmNumber is 1-based. Slots beyond the friends given are hidden.
-    /// </summary>
+    // farmNumber is 1-based.
     public void UpdateUI(int coins, Sprite[] friends, int farmNumber)
     {
         DOTween.To(() => myCoinInt, x => myCoinInt = x, coins, 1f).OnUpdate(() =>
@@ -25,13 +23,9 @@ public class FarmGameOverPopupHandler : MonoBehaviour
             coinsText.text = myCoinInt.ToString("N0");
         }).SetUpdate(true);
 
-        for (int i = 0; i < friendsImage.Length; i++)
+        for (int i = 0; i < friends.Length; i++)
         {
-            friendsImage[i].gameObject.SetActive(i < friends.Length);
-            if (i < friends.Length)
-            {
-                friendsImage[i].sprite = friends[i];
-            }
+            friendsImage[i].sprite = friends[i];
         }
         for (int i = 0; i < farmIcons.Length; i++)
         {

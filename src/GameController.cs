@@ -9,7 +9,7 @@ public class GameController
 {
     public enum Actions { NONE, BOAT_IN, BOAT_OUT, STONE_IN, STONE_OUT }
 
-    public enum PopUp { NONE, GUNS, STORE, CHARACTERS }
+    public enum PopUp { GUNS, STORE, CHARACTERS }
 
     public enum PurchaseType { COINS, AMMO }
 
@@ -49,23 +49,16 @@ public class GameController
 
     Actions action;
 
-    /// <summary>
-    /// The pending action. The HUD's action button shows while it is not NONE, with the icon
-    /// actionIcons[action - 1].
-    /// </summary>
+    // The HUD's action button shows while an action is pending, with the icon actionIcons[action - 1].
     public Actions Action
     {
         get { return action; }
         set
         {
             action = value;
-            if (GameManager.Instance == null || GameManager.Instance._HUDController == null || GameManager.Instance._HUDController.actionButton == null)
-            {
-                return;
-            }
             Image button = GameManager.Instance._HUDController.actionButton;
             button.gameObject.SetActive(value != Actions.NONE);
-            if (value != Actions.NONE && actionIcons != null && (int)value <= actionIcons.Length)
+            if (value != Actions.NONE)
             {
                 button.sprite = actionIcons[(int)value - 1];
             }

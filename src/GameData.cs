@@ -17,10 +17,7 @@ public class GameData
         if (!string.IsNullOrEmpty(json))
         {
             farmData = JsonUtility.FromJson<GameData>(json).farmData;
-            if (farmData != null && farmData.Length == farmCount)
-            {
-                return;
-            }
+            return;
         }
         farmData = new FarmData[farmCount];
         for (int f = 0; f < farmCount; f++)
@@ -33,9 +30,7 @@ public class GameData
         }
     }
 
-    /// <summary>
-    /// Pens rescued across all farms.
-    /// </summary>
+    // Pens rescued across all farms.
     public int totalPensUnlocked
     {
         get
@@ -49,9 +44,7 @@ public class GameData
         }
     }
 
-    /// <summary>
-    /// How many pens of the farm (0-based) are rescued, which is also the next pen to play.
-    /// </summary>
+    // How many pens of the farm (0-based) are rescued, which is also the next pen to play.
     public int PenToOpen(int farmIndex)
     {
         int rescued = 0;
@@ -65,9 +58,7 @@ public class GameData
         return rescued;
     }
 
-    /// <summary>
-    /// The 1-based farm being played: the first one not completed, or the last.
-    /// </summary>
+    // The 1-based farm being played: the first one not completed, or the last.
     public int GetCurrentFarm()
     {
         for (int f = 0; f < farmData.Length; f++)

@@ -41,7 +41,7 @@ public class GameLoader : MonoBehaviour
 
         // A level queued by PersistentData goes first; otherwise the first launch plays the
         // tutorial and later ones open the main menu.
-        sceneToLoad = PersistentData.Instance.TakeNextLevel() ?? (PlayerPrefs.GetInt(Const.PrefKeys.Tutorial) == 1 ? "UI" : "tutorial");
+        sceneToLoad = PersistentData.Instance.TakeNextLevel() ?? (PlayerPrefs.GetInt("Tutorial") == 1 ? "UI" : "tutorial");
         GameController.Instance.isTutorial = sceneToLoad == "tutorial";
         LoadScene();
     }

@@ -10,7 +10,7 @@ using static MissionEnums;
 /// Per-scene game logic, the base of FarmManager and PenManager. It wires the scene up in Init
 /// (called from Start), spawns enemies at the spawn points and counts kills.
 /// </summary>
-public class GameManager : MonoBehaviour
+public abstract class GameManager : MonoBehaviour
 {
     public static GameManager Instance { get; private set; }
 
@@ -51,23 +51,13 @@ public class GameManager : MonoBehaviour
         FillEnemies();
     }
 
-    /// <summary>
-    /// Finds the scene's HUD, player, coin and AI controllers when the inspector left them empty,
-    /// registers the weapon handlers afresh, hands the HUD to the missions and shows the HUD.
-    /// </summary>
+    // Registers the weapon handlers afresh, hands the HUD to the missions and shows the HUD.
     public virtual void Init()
     {
-        Instance = this;
-        if (_HUDController == null) _HUDController = FindObjectOfType<HUDController>();
-        if (_Player == null) _Player = FindObjectOfType<PlayerController>();
-        if (_CoinController == null) _CoinController = FindObjectOfType<CoinController>();
-        if (_AIController == null) _AIController = FindObjectOfType<AIController>();
-
         GameController.Instance.weaponController.Register(new List<IWeaponHandler> { _HUDController, _Player._Locomotion2, _Player._Shooting }, true);
         GameController.Instance.missionController.missionHandler = _HUDController;
         GameController.Instance.Action = GameController.Actions.NONE;
 
-        UIHandler.instance.mainMenuHandler.gameObject.SetActive(false);
         UIHandler.instance.Open_Game_Screen();
         UIHandler.instance.joystickCanvas.SetActive(true);
         UIHandler.instance.Game_Loader_State(false);
@@ -84,15 +74,9 @@ public class GameManager : MonoBehaviour
         {
             enemiesOnFarm--;
         }
-        if (_Player != null)
-        {
-            _Player._Locomotion2.EnemyKilled();
-        }
-        if (powerSlider != null)
-        {
-            powerSlider.fillAmount = Mathf.Clamp(powerSlider.fillAmount + powerPerKill, 0, 1);
-            if (powerButton != null) powerButton.interactable = powerSlider.fillAmount >= 1;
-        }
+        _Player._Locomotion2.EnemyKilled();
+        powerSlider.fillAmount = Mathf.Clamp01(powerSlider.fillAmount + powerPerKill);
+        powerButton.interactable = powerSlider.fillAmount >= 1;
         if (isPen)
         {
             return;
@@ -103,11 +87,9 @@ public class GameManager : MonoBehaviour
         FillEnemies();
     }
 
-    public virtual bool SpawnNext { get { return enemiesOnFarm < stats.enemyAtOnce; } }
+    public abstract bool SpawnNext { get; }
 
-    /// <summary>
-    /// Counts the enemy at once, so SpawnNext sees it, and places it after spawnDelay.
-    /// </summary>
+    // Counts the enemy at once, so SpawnNext sees it, and places it after spawnDelay.
     public IEnumerator SpawnEnemy()
     {
         int n = enemiesSpawned++;
@@ -118,19 +100,13 @@ public class GameManager : MonoBehaviour
 
     void FillEnemies()
     {
-        if (enemyPrefabs == null || enemyPrefabs.Length == 0 || spawnPoints == null || spawnPoints.Length == 0)
-        {
-            return;
-        }
         while (SpawnNext)
         {
             StartCoroutine(SpawnEnemy());
         }
     }
 
-    /// <summary>
-    /// Clears every live enemy (the cow jumped off a boat) and brings fresh ones.
-    /// </summary>
+    // Clears every live enemy (the cow jumped off a boat) and brings fresh ones.
     public void KillEnemies()
     {
         foreach (BaseScript enemy in BaseScript.enemies.ToArray())
@@ -142,9 +118,7 @@ public class GameManager : MonoBehaviour
         FillEnemies();
     }
 
-    /// <summary>
-    /// All missions but the key are done: the keys appear, and the indicator points at the first.
-    /// </summary>
+    // All missions but the key are done: the keys appear, and the indicator points at the first.
     public void ActivateKeys()
     {
         UIHandler.instance.Open_Key_Spawned_Screen("Collect Key");
@@ -152,22 +126,14 @@ public class GameManager : MonoBehaviour
         {
             key.SetActive(true);
         }
-        if (keys.Length > 0)
-        {
-            keyTargetedObject = keys[0].transform;
-        }
+        keyTargetedObject = keys[0].transform;
     }
 
-    /// <summary>
-    /// With the key collected, the indicator points at the first pen still locked.
-    /// </summary>
+    // With the key collected, the indicator points at the first pen still locked.
     public void SetPenTarget()
     {
-        FarmManager farm = this as FarmManager;
-        if (farm != null && farm.lockedPenIndices.Count > 0)
-        {
-            keyTargetedObject = farm.penParent.GetChild(farm.lockedPenIndices[0]);
-        }
+        FarmManager farm = (FarmManager)this;
+        keyTargetedObject = farm.penParent.GetChild(farm.lockedPenIndices[0]);
     }
 
     public int GetCoinsCollected()

@@ -245,9 +245,7 @@ public class GameScreenHandler : MonoBehaviour
         PopupState(true);
     }
 
-    /// <summary>
-    /// The farm-enter popup's close button: the farm then builds its missions.
-    /// </summary>
+    // The farm-enter popup's close button: the farm then builds its missions.
     public void ClickMe_CloseFarmEnter()
     {
         UIHandler.instance.DisableGamePopups(farmEnterGO);

@@ -11,10 +11,6 @@ public class GetPathLists : MonoBehaviour
 
     public Transform AssignCurves()
     {
-        if (paths == null || paths.Length == 0)
-        {
-            return transform;
-        }
         return paths[next++ % paths.Length];
     }
 }

@@ -14,7 +14,7 @@ public class GrassPatch : MonoBehaviour
         GameController.Instance.currentGrassMono = this;
         isPlayerInGrass = true;
         HealthManager health = player.healthManager;
-        if (health != null && !health.isDead && health.health < health.maxHealth)
+        if (health.health < health.maxHealth)
         {
             player.UpdateHealth(health.maxHealth, (health.maxHealth - health.health) / healPerSecond);
         }

@@ -18,8 +18,8 @@ public class HealthManager
     public HealthManager(Slider _slider)
     {
         slider = _slider;
-        GameManager manager = GameManager.Instance != null ? GameManager.Instance : Object.FindObjectOfType<GameManager>();
-        maxHealth = manager != null ? (float)manager.stats.cowHealth : slider.maxValue;
+        // The tutorial has no GameManager: its cow has the slider's full value.
+        maxHealth = GameManager.Instance != null ? GameManager.Instance.stats.cowHealth : slider.maxValue;
         health = maxHealth;
         slider.maxValue = maxHealth;
         slider.value = health;

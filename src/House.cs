@@ -24,10 +24,7 @@ public class House : MonoBehaviour
             // DamageStages shows its last model when disabled.
             stages.enabled = false;
             GameController.Instance.missionController.UpdateMission(MissionEnums.MissionTypes.Destroy, houseType, MissionEnums.SecondaryParam.Any);
-            if (coins > 0)
-            {
-                GameManager.Instance._CoinController.GiveCoins(transform.position, coins, MissionEnums.SecondaryParam.Any);
-            }
+            GameManager.Instance._CoinController.GiveCoins(transform.position, coins, MissionEnums.SecondaryParam.Any);
         }
     }
 }

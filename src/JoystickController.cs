@@ -36,7 +36,7 @@ public abstract class JoystickController : MonoBehaviour, IPointerDownHandler, I
         get
         {
             FindCow();
-            return playerController != null && (playerController.healthManager == null || !playerController.healthManager.isDead);
+            return !playerController.healthManager.isDead;
         }
     }
 

@@ -42,8 +42,7 @@ public class MissionController
 
     public void ResetMissions()
     {
-        // Only set 0 is reset, and the key flag is cleared and saved along with it. The sets are
-        // read on first use: with no farm built in this run the container was null and this threw.
+        // Only set 0 is reset, and the key flag is cleared and saved along with it.
         LoadSets();
         foreach (OMission mission in missionContainer.missionSet[0].missions)
         {
@@ -65,8 +64,6 @@ public class MissionController
     {
         if (missionContainer == null) missionContainer = new MissionContainer(GameController.Instance.missionFile);
     }
-
-    bool HasHandler { get { return missionHandler != null && !(missionHandler is UnityEngine.Object o && o == null); } }
 
     public void DisplayMissions(GameObject missionObject, GameObject missionKeyObject, GameObject rescueDuckObject, GameObject rescueTextObject, Transform missionParent, int penIndex, UnityAction<GameObject> callback)
     {
@@ -134,7 +131,7 @@ public class MissionController
 
         data.missionView.missionButton.onClick.AddListener(() =>
         {
-            // Clicking the key mission opens no reward screen.
+            // The key mission, and one not completed or already claimed, opens no reward screen.
             if(KeyMission(data) || !data.missionData.completed || data.missionData.claimed) return;
 
             UIHandler.instance.Open_Rewarded_Ads_Screen("Double your reward.", data.missionData.Reward, false);
@@ -199,9 +196,9 @@ public class MissionController
             // Completed or already full missions take no more progress.
             if (!currentMission1.missionData.completed && currentMission1.missionData.currentValue < currentMission1.missionData.Count)
             {
-                // A set not on screen (the menu) has no icons, and the menu has no popup.
+                // A set not on screen (the menu) has no icons; only a farm has the popup and the HUD.
                 bool shown = currentMission1.missionView.missionIcon != null;
-                bool popUp = missionCompletedPopUp != null;
+                bool inFarm = GameManager.Instance != null;
                 if (shown)
                 {
                     // Stopping running tweens first keeps rapid updates from stacking punches. The
@@ -238,8 +235,8 @@ public class MissionController
                         currentMission1.missionView.missionIcon.transform.parent.GetComponent<Button>().interactable = true;
                     }
 
-                    if (popUp) missionCompletedPopUp.gameObject.SetActive(true);
-                    if (HasHandler) missionHandler.OnMissionComplete(missionContainer.missionSet[penIndex].missions.Count(m => m.missionData.completed && !KeyMission(m)));
+                    if (inFarm) missionCompletedPopUp.gameObject.SetActive(true);
+                    if (inFarm) missionHandler.OnMissionComplete(missionContainer.missionSet[penIndex].missions.Count(m => m.missionData.completed && !KeyMission(m)));
 
                     GameController.Instance._rewardedMissionTitle = currentMission1.missionData.Description;
                     GameController.Instance._rewardedMissionReward = currentMission1.missionData.Reward;
@@ -248,11 +245,11 @@ public class MissionController
                     // other mission does, and the popup is told so.
                     if (!KeyMission(currentMission1) && AllMissionsCompleted())
                     {
-                        if (GameManager.Instance != null) GameManager.Instance.ActivateKeys();
-                        if (HasHandler) missionHandler.OnAllMissionsCompleted();
-                        if (popUp) missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, true);
+                        if (inFarm) GameManager.Instance.ActivateKeys();
+                        if (inFarm) missionHandler.OnAllMissionsCompleted();
+                        if (inFarm) missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, true);
                     }
-                    else if (popUp)
+                    else if (inFarm)
                         missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, false);
                     
                 }

@@ -262,7 +262,7 @@ public class MissionUI : MonoBehaviour
 
     /// <summary>
     /// _number is the farm's 1-based number from the button. PenToOpen takes a 0-based index, so
-    /// farm 1 becomes index 0; a completed farm shows its last set.
+    /// farm 1 becomes index 0.
     /// </summary>
     public void MissionButtons(int _number)
     {
@@ -271,6 +271,6 @@ public class MissionUI : MonoBehaviour
         UIManager manager = FindObjectOfType<UIManager>();
         // The list is built from UIManager's prefabs and placed under missionsParent. The last
         // argument is passed as null.
-        GameController.Instance.missionController.DisplayMissions(manager.missionObj, manager.missionKeyObj, manager.rescueDuckObject, manager.rescueTextObject, manager.missionsParent.transform, System.Math.Min(GameController.Instance.gameData.PenToOpen(_number - 1), 4) + (_number - 1) * 5, null);
+        GameController.Instance.missionController.DisplayMissions(manager.missionObj, manager.missionKeyObj, manager.rescueDuckObject, manager.rescueTextObject, manager.missionsParent.transform, GameController.Instance.gameData.PenToOpen(_number - 1) + (_number - 1) * 5, null);
     }
 }

@@ -377,18 +377,13 @@ public class PenEnterPopupHandler : MonoBehaviour
     public void ClickMe_Close()
     {
         UIHandler.instance.DisableGamePopups(this.gameObject);
-        // The tutorial shows its own sticks (DialogHandler's joystick panel), so the persistent
-        // ones stay off there.
+        // The gun switch paused the game.
+        UIHandler.instance.UnPauseGame();
+        // Outside the tutorial the sticks come back and the healing sound plays if the player is
+        // standing in grass; in the tutorial (its own sticks) the dialog moves on instead.
         if (!GameController.Instance.isTutorial)
         {
             UIHandler.instance.joystickCanvas.SetActive(true);
-        }
-        // The gun switch paused the game.
-        UIHandler.instance.UnPauseGame();
-        // Outside the tutorial the healing sound plays if the player is standing in grass; in the
-        // tutorial the dialog moves on instead.
-        if (!GameController.Instance.isTutorial)
-        {
             if (GameController.Instance.currentGrassMono != null && GameController.Instance.currentGrassMono.isPlayerInGrass)
             {
                 AudioManager.instance.PlaySound("Healing");

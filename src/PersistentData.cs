@@ -26,9 +26,7 @@ public class PersistentData
         SceneManager.LoadScene(0);
     }
 
-    /// <summary>
-    /// The queued level, once; null when none is queued.
-    /// </summary>
+    // The queued level, once; null when none is queued.
     public string TakeNextLevel()
     {
         string level = nextLevel;

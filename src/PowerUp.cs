@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using EZCameraShake;
 using ParagonAI;
 using UnityEngine;
@@ -12,29 +11,23 @@ public class PowerUp
     public const float earthquakeRadius = 8f;
     public const float earthquakeDamage = 100f;
 
+    // origin is the chest; the effect rises 0.25 above it, 0.5 ahead.
     public static void CastEarthquake(Vector3 origin, Transform player)
     {
-        if (GameManager.Instance != null && GameManager.Instance.stats.playerPowerEffect != null)
-        {
-            Vector3 pos = origin + Vector3.up * 0.25f + player.forward * 0.5f;
-            GameObject effect = Object.Instantiate(GameManager.Instance.stats.playerPowerEffect, pos, Quaternion.identity);
-            Object.Destroy(effect, 2f);
-        }
-        if (CameraShaker.Instance != null)
-        {
-            CameraShaker.Instance.ShakeOnce(4f, 4f, 0.1f, 1f);
-        }
-        object[] hit = { earthquakeDamage, MissionEnums.SecondaryParam.Power };
-        foreach (BaseScript enemy in new List<BaseScript>(BaseScript.enemies))
+        Vector3 pos = origin + Vector3.up * 0.25f + player.forward * 0.5f;
+        Object.Instantiate(GameManager.Instance.stats.playerPowerEffect, pos, Quaternion.identity);
+        CameraShaker.Instance.ShakeOnce(4f, 4f, 0.1f, 1f);
+        object[] hit = { earthquakeDamage };
+        foreach (BaseScript enemy in BaseScript.enemies.ToArray())
         {
             Vector3 offset = enemy.transform.position - origin;
             offset.y = 0;
             if (Vector3.Magnitude(offset) <= earthquakeRadius)
             {
-                enemy.SendMessage("Damage", hit, SendMessageOptions.DontRequireReceiver);
+                enemy.Damage(hit);
             }
         }
-        player.GetComponent<PlayerController>().StartCoroutine(CountPower());
+        GameManager.Instance.StartCoroutine(CountPower());
     }
 
     static IEnumerator CountPower()

@@ -17,7 +17,7 @@ public class Shooting : IWeaponHandler
     Weapon weapon;
 
     // Seconds the reload bar takes to fill; faster at higher levels, as the menus' reload bars show.
-    public float reload = 1.5f;
+    public float reload;
 
     public Shooting(Transform bulletSpawnParent, Transform leftHand, Transform rightHand, Transform aimTransform, Transform player, LocoMotion2 locomotion)
     {
@@ -30,14 +30,7 @@ public class Shooting : IWeaponHandler
     }
 
     // Bullets in one shot: the upgrade's fire rate.
-    public int TotalBullets
-    {
-        get
-        {
-            int rate = weapon == null ? 1 : (int)Upgrade.fireRate;
-            return rate < 1 ? 1 : rate;
-        }
-    }
+    public int TotalBullets { get { return (int)Upgrade.fireRate; } }
 
     public void Shoot(int muzzle)
     {
@@ -45,16 +38,11 @@ public class Shooting : IWeaponHandler
         Transform target = locomotion.target != null ? locomotion.target : aimTransform.GetChild(0);
         Vector3 direction = target.position - hand.position;
         direction.y = 0;
-        if (Vector3.Magnitude(direction) < 0.01f)
-        {
-            direction = player.forward;
-        }
-        float damage = weapon == null ? 0 : (float)Upgrade.damage;
         int count = TotalBullets;
         for (int i = 0; i < count; i++)
         {
             Quaternion aim = Quaternion.LookRotation(direction) * Quaternion.Euler(0, (i - (count - 1) / 2f) * spread, 0);
-            BulletPool.Fire(bulletSpawnParent, hand.position, aim, damage);
+            BulletPool.Fire(bulletSpawnParent, hand.position, aim, Upgrade.damage);
         }
         player.GetComponent<PlayerController>().totalBullets--;
     }
@@ -64,20 +52,15 @@ public class Shooting : IWeaponHandler
         get { return weapon.weaponDetails.weaponUpgrades[weapon.weaponInfo.weaponLevel]; }
     }
 
-    void Equip(Weapon equipped)
+    public void OnWeaponsInitialized(Weapon equipped)
     {
         weapon = equipped;
         reload = 1.5f / (equipped.weaponInfo.weaponLevel + 1);
     }
 
-    public void OnWeaponsInitialized(Weapon equipped)
-    {
-        Equip(equipped);
-    }
-
     public void OnWeaponEquipped(Weapon equipped)
     {
-        Equip(equipped);
+        OnWeaponsInitialized(equipped);
     }
 
     // A gun put away mid-shot leaves nothing pending for the new one.

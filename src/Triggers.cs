@@ -1,7 +1,8 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Everything the cow walks into, told apart by the other collider's tag (see TAGS.md).
+/// Everything the cow walks into, told apart by the other collider's tag.
 /// </summary>
 public class Triggers
 {
@@ -52,34 +53,9 @@ public class Triggers
                 PlayerPrefs.SetInt("PEN_E", i);
             }
         }
+        // GameController.stats holds the farms' stats and then one PenStats per pen, in pen order.
         int next = GameController.Instance.gameData.PenToOpen(farm.currentFarm - 1);
-        PenStats stats = PenStatsOf((farm.currentFarm - 1) * 5 + next);
-        bool key = GameController.Instance.userData.keyCollected;
-        if (stats == null)
-        {
-            UIHandler.instance.Open_Pen_Enter_Screen("Pen " + (next + 1), key, null, null, null);
-        }
-        else
-        {
-            UIHandler.instance.Open_Pen_Enter_Screen("Pen " + (next + 1), key, stats.friend, stats.boss, stats.minion);
-        }
-    }
-
-    // GameController.stats holds the farms' stats and then one PenStats per pen, in pen order.
-    static PenStats PenStatsOf(int pen)
-    {
-        int index = 0;
-        foreach (GameStats stats in GameController.Instance.stats)
-        {
-            if (stats is PenStats)
-            {
-                if (index == pen)
-                {
-                    return (PenStats)stats;
-                }
-                index++;
-            }
-        }
-        return null;
+        PenStats stats = GameController.Instance.stats.OfType<PenStats>().ElementAt((farm.currentFarm - 1) * 5 + next);
+        UIHandler.instance.Open_Pen_Enter_Screen("Pen " + (next + 1), GameController.Instance.userData.keyCollected, stats.friend, stats.boss, stats.minion);
     }
 }

@@ -76,9 +76,7 @@ public class UIHandler : MonoBehaviour
         gameScreenHandler.OpenRewardedAdsScreen(title, reward, missionsCompleted);
     }
 
-    /// <summary>
-    /// The pause button: the game stops until PausePopupHandler resumes it.
-    /// </summary>
+    // The pause button: the game stops until PausePopupHandler resumes it.
     public void Open_Pause_Screen(string title)
     {
         joystickCanvas.SetActive(false);
@@ -86,9 +84,7 @@ public class UIHandler : MonoBehaviour
         Time.timeScale = 0;
     }
 
-    /// <summary>
-    /// Shows the HUD screen, whose popups can then open (also over the menu and the tutorial).
-    /// </summary>
+    // Shows the HUD screen, whose popups can then open (also over the menu and the tutorial).
     public void Open_Game_Screen()
     {
         gameScreenHandler.gameObject.SetActive(true);
@@ -106,10 +102,7 @@ public class UIHandler : MonoBehaviour
             popup.SetActive(false);
         }
         gameScreenHandler.inGamePopups.SetActive(false);
-        if (camera != null)
-        {
-            camera.cullingMask = GameController.Instance.normalMask;
-        }
+        camera.cullingMask = GameController.Instance.normalMask;
     }
 
     public void Game_Loader_State(bool state)
@@ -125,7 +118,6 @@ public class UIHandler : MonoBehaviour
     {
         bool menu = sceneName == "UI";
         Time.timeScale = 1;
-        Time.fixedDeltaTime = 0.02f;
         joystickCanvas.SetActive(false);
         gameScreenHandler.gameObject.SetActive(!menu);
         mainMenuHandler.gameObject.SetActive(menu);

@@ -29,9 +29,7 @@ public class UserData
         }
     }
 
-    /// <summary>
-    /// Adds (or with a negative amount takes) coins, never below zero, and saves.
-    /// </summary>
+    // Adds (or with a negative amount takes) coins, never below zero, and saves.
     public void UpdateCoins(int amount)
     {
         totalCoins = Math.Max(0, totalCoins + amount);

@@ -79,8 +79,8 @@ public class WeaponController
     {
         int oldIndex = weaponData.EquippedWeaponIndex + 1;
         weaponData.EquippedWeaponIndex = gunNumber - 1;
-        weaponData.GetWeapon(oldIndex).weaponInfo.equipped = false;
         weaponData.EquippedWeapon.weaponInfo.equipped = true;
+        weaponData.GetWeapon(oldIndex).weaponInfo.equipped = false;
         weaponData.UpdateWeapons();
         // Pooled bullets were set up for the old weapon, so the pool is thrown away on every
         // switch.

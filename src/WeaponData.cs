@@ -16,26 +16,19 @@ public class WeaponData
 
     public Weapon EquippedWeapon { get { return weapons[EquippedWeaponIndex]; } }
 
+    // The guns' saved state (level, equipped) replaces the inspector's.
     public WeaponData(Weapon[] _weapons)
     {
         weapons = _weapons;
         string json = PlayerPrefs.GetString(PrefKeys.WeaponData, null);
-        WeaponData saved = string.IsNullOrEmpty(json) ? null : JsonUtility.FromJson<WeaponData>(json);
-        if (saved != null && saved.weaponInfo != null && saved.weaponInfo.Length == weapons.Length)
+        if (!string.IsNullOrEmpty(json))
         {
+            WeaponData saved = JsonUtility.FromJson<WeaponData>(json);
             for (int i = 0; i < weapons.Length; i++)
             {
-                weapons[i].weaponInfo.weaponLevel = saved.weaponInfo[i].weaponLevel;
+                weapons[i].weaponInfo = saved.weaponInfo[i];
             }
-            EquippedWeaponIndex = Math.Min(Math.Max(saved.EquippedWeaponIndex, 0), weapons.Length - 1);
-        }
-        else
-        {
-            EquippedWeaponIndex = Math.Max(Array.FindIndex(weapons, w => w.weaponInfo.equipped), 0);
-        }
-        for (int i = 0; i < weapons.Length; i++)
-        {
-            weapons[i].weaponInfo.equipped = i == EquippedWeaponIndex;
+            EquippedWeaponIndex = saved.EquippedWeaponIndex;
         }
     }
 
@@ -44,9 +37,7 @@ public class WeaponData
         return weapons[gunNumber - 1];
     }
 
-    /// <summary>
-    /// Saves every gun's level and the equipped gun.
-    /// </summary>
+    // Saves every gun's level and the equipped gun.
     public void UpdateWeapons()
     {
         weaponInfo = Array.ConvertAll(weapons, w => w.weaponInfo);

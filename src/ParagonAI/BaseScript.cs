@@ -56,7 +56,7 @@ namespace ParagonAI
                 return;
             }
             PlayerController cow = GameManager.Instance != null ? GameManager.Instance._Player : FindObjectOfType<PlayerController>();
-            if (cow == null || (cow.healthManager != null && cow.healthManager.isDead))
+            if (cow.healthManager.isDead)
             {
                 return;
             }
@@ -78,7 +78,7 @@ namespace ParagonAI
             }
         }
 
-        // Sent by BulletScriptPlayer and PowerUp: { float damage, MissionEnums.SecondaryParam source }.
+        // Sent by BulletScriptPlayer ({ float damage, SecondaryParam gun }) and called by PowerUp.
         public void Damage(object[] paramsReceived)
         {
             if (dead)
@@ -98,14 +98,8 @@ namespace ParagonAI
             enemies.Remove(this);
             if (GameManager.Instance != null)
             {
-                if (GameManager.Instance._AIController != null)
-                {
-                    GameManager.Instance._AIController.EnemyDied(transform.position);
-                }
-                if (coins > 0)
-                {
-                    GameManager.Instance._CoinController.GiveCoins(transform.position, coins, MissionEnums.SecondaryParam.Enemy);
-                }
+                GameManager.Instance._AIController.EnemyDied(transform.position);
+                GameManager.Instance._CoinController.GiveCoins(transform.position, coins, MissionEnums.SecondaryParam.Enemy);
                 GameManager.Instance.EnemyKilled(gameObject, type);
             }
             else
