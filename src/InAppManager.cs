@@ -2,9 +2,10 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// The store: the key's price, and buying it. The outcome is told in the message popup.
+/// The store: the key's price, and buying it. The store's answer reaches the purchase listener,
+/// which tells it in the message popup.
 /// </summary>
-public class InAppManager : MonoBehaviour, IStoreListener
+public class InAppManager : MonoBehaviour, IStoreListener, IPurchaseListener
 {
     public const string KeyProduct = "ralnelor.meltavex.battlecowunleashed.key";
 
@@ -33,8 +34,18 @@ public class InAppManager : MonoBehaviour, IStoreListener
         key_price = controller.WithID(KeyProduct).localizedPriceString;
     }
 
-    // The bought key counts as collected and saved; the open pen-enter popup then enables Play.
     public void OnPurchaseSucceeded(Product product)
+    {
+        OnProductPurchased(product.id);
+    }
+
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+    {
+        OnProductFailed(failureReason == PurchaseFailureReason.PaymentDeclined ? "The payment was declined." : "This product is not available.");
+    }
+
+    // The bought key counts as collected and saved; the open pen-enter popup then enables Play.
+    public void OnProductPurchased(string productId)
     {
         GameController.Instance.userData.keyCollected = true;
         GameController.Instance.userData.Save();
@@ -45,8 +56,8 @@ public class InAppManager : MonoBehaviour, IStoreListener
         BattleCowExt.ShowMessage("Purchase complete", "The key is yours.");
     }
 
-    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+    public void OnProductFailed(string message)
     {
-        BattleCowExt.ShowMessage("Purchase failed", failureReason == PurchaseFailureReason.PaymentDeclined ? "The payment was declined." : "This product is not available.");
+        BattleCowExt.ShowMessage("Purchase failed", message);
     }
 }

@@ -426,10 +426,16 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
 
     IEnumerator MakeJump(Vector3 force,UnityAction callBack)
     {
-        // The callback sets the player down where the jump was aimed, a second after the push.
+        // Landed: falling again with ground just below, or at most 2 s after the push.
         Rigidbody body = GetComponent<Rigidbody>();
         body.AddForce(force, ForceMode.Impulse);
-        yield return new WaitForSeconds(1f);
+        float airTime = 0;
+        do
+        {
+            yield return null;
+            airTime += Time.deltaTime;
+        }
+        while (airTime < 2f && (airTime < 0.2f || body.velocity.y > 0 || !Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, out _, 0.3f)));
         body.velocity = Vector3.zero;
         callBack();
     }
