@@ -179,6 +179,14 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void AFarmTabListsThatFarmsOwnSet()
+    {
+        Menu(0, 0, d => { foreach (PenData pen in d.farmData[0].penData) pen.locked = false; d.farmData[0].completed = true; });
+        string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.MissionButtons 2", "show");
+        Assert.Contains("Counter: 4\nCounter: 1\nCounter: 1", list.Replace("\r", ""));
+    }
+
+    [Fact]
     public void PenUIManagerTabsAndScreensSwitch()
     {
         Menu(420, 0);
