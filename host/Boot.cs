@@ -76,6 +76,7 @@ namespace Host
             s.penOverPopupHandler = Fill(s.penOverPop.AddComponent<PenOverPopupHandler>());
             s.rewardedPopup = Panel(popups, "Rewarded", "Mission reward");
             s.rewardScreenHandler = Fill(s.rewardedPopup.AddComponent<RewardScreenHandler>());
+            OnClick(s.rewardScreenHandler.bonusButton, s.rewardScreenHandler, "ClickME_Reward");
             s.farmEnterGO = Panel(popups, "FarmEnter", "Welcome to the water world!");
             s.pauseGO = Panel(popups, "Pause", "Paused");
             s.pauseGO.AddComponent<PausePopupHandler>();
@@ -102,10 +103,13 @@ namespace Host
             p.playPanelScreen = Ui("PenPanel", go.transform);
             p.allMissionsCompleteScreen = Panel(p.playPanelScreen.transform, "MissionsComplete", "All missions done: the key opens the pen.");
             p.missionsPendingScreen = Panel(p.playPanelScreen.transform, "MissionsPending", "Finish the missions or buy the key.");
-            p.playButton = Button(p.playPanelScreen.transform, "Play");
+            OnClick(p.penPanelTransform.GetComponent<Button>(), p, "OpenPenPanel");
+            OnClick(p.gunPanelTransform.GetComponent<Button>(), p, "OpenGunChangePanel");
+            OnClick(p.buyBulletsTransform.GetComponent<Button>(), p, "OpenBuyBulletsPanel");
+            p.playButton = OnClick(Button(p.playPanelScreen.transform, "Play"), p, "ClickMe_Play_Button");
             Fill(p, p.playPanelScreen.transform, f => f.FieldType == typeof(Transform) || f.Name == "keyPriceText");
             p.changeGunPanelScreen = Ui("GunPanel", go.transform, false);
-            p.equipButtonImg = Button(p.changeGunPanelScreen.transform, "Equip").GetComponent<Image>();
+            p.equipButtonImg = OnClick(Button(p.changeGunPanelScreen.transform, "Equip"), p, "SelectGuns").GetComponent<Image>();
             p.leftHand = Menu.Hand(p.changeGunPanelScreen.transform, "LeftHand");
             p.rightHand = Menu.Hand(p.changeGunPanelScreen.transform, "RightHand");
             Fill(p, p.changeGunPanelScreen.transform, f => f.Name.StartsWith("guns") || f.Name == "playerAnimator");

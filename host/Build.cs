@@ -163,11 +163,16 @@ namespace Host
             return Array.ConvertAll(Many<Transform>(parent, name, n, active), t => t.gameObject);
         }
 
-        // A tab button: an Image with a text label child (tabs recolour GetComponentInChildren<TextMeshProUGUI>).
-        public static RectTransform Tab(Transform parent, string name)
+        // A tab button: an Image with a text label child (tabs recolour GetComponentInChildren<TextMeshProUGUI>),
+        // wired to target.method when given.
+        public static RectTransform Tab(Transform parent, string name, Component target = null, string method = null)
         {
             Image img = New<Image>(name, parent);
-            img.gameObject.AddComponent<Button>();
+            Button button = img.gameObject.AddComponent<Button>();
+            if (target != null)
+            {
+                OnClick(button, target, method);
+            }
             New<TextMeshProUGUI>(name + " label", img.transform).text = name;
             return (RectTransform)img.transform;
         }
@@ -179,6 +184,24 @@ namespace Host
             b.gameObject.AddComponent<Image>();
             New<TextMeshProUGUI>(name + " label", b.transform).text = label ?? name;
             return b;
+        }
+
+        // Wires the button's onClick to target.method(args), as the scene file's persistent call names it.
+        public static Button OnClick(Button button, Component target, string method, params object[] args)
+        {
+            Wiring w = button.gameObject.AddComponent<Wiring>();
+            w.button = button;
+            w.target = target;
+            w.method = method;
+            w.args = args;
+            button.onClick.AddListener(w.Call);
+            return button;
+        }
+
+        // A field's value, private ones too, as the inspector shows it.
+        public static T Get<T>(object owner, string fieldName)
+        {
+            return (T)owner.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
         }
 
         // A gun slot as HUDs read it: child 1, then child 0, holds the weapon Image.

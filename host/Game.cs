@@ -9,12 +9,13 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityStandIn;
 
 namespace Host
 {
     // The Unity player's part: registers the scenes, loads scene 0, runs frames and carries out typed lines:
-    // `Type.Method args` (a tap on a button wired to that method), `wait SECONDS`, `show`, `quit`.
+    // `Type.Method args` (a tap on a button wired to that method), `tap NAME [N]`, `wait SECONDS`, `show`, `quit`.
     public static class Game
     {
         public static bool Finished { get; private set; }
@@ -94,6 +95,10 @@ namespace Host
                 case "show":
                     Show();
                     return;
+                case "tap":
+                    Tap(string.Join(" ", words.Skip(1)));
+                    Engine.RunFrames(2);
+                    return;
                 case "wait":
                     float seconds;
                     if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
@@ -107,14 +112,14 @@ namespace Host
             int dot = words[0].LastIndexOf('.');
             if (dot <= 0)
             {
-                Console.WriteLine("unknown command " + words[0] + " (Type.Method args, wait SECONDS, show, quit)");
+                Console.WriteLine("unknown command " + words[0] + " (Type.Method args, tap NAME [N], wait SECONDS, show, quit)");
                 return;
             }
             Call(words[0].Substring(0, dot), words[0].Substring(dot + 1), words.Skip(1).ToArray());
             Engine.RunFrames(2);
         }
 
-        // Prints the active scene and every text on an active object, as `objectName: text`.
+        // Prints the active scene, every text on an active object, as `objectName: text`, and the buttons a tap reaches.
         static void Show()
         {
             StringBuilder sb = new StringBuilder();
@@ -127,7 +132,52 @@ namespace Host
             {
                 Line(sb, t, t.text);
             }
+            sb.AppendLine("buttons: " + string.Join(", ", Engine.FindAll<Button>().Where(Usable).Select(b => b.gameObject.name)));
             Console.Write(sb.ToString());
+        }
+
+        static bool Usable(Button b)
+        {
+            return b.enabled && b.gameObject.activeInHierarchy && b.interactable;
+        }
+
+        // Presses the N-th (1st by default) active, interactable button named NAME; a name may hold spaces.
+        static void Tap(string rest)
+        {
+            string name = rest;
+            int n = 1;
+            int space = rest.LastIndexOf(' ');
+            if (!Engine.FindAll<Button>().Any(b => b.gameObject.name == rest) && space > 0 && int.TryParse(rest.Substring(space + 1), out n))
+            {
+                name = rest.Substring(0, space);
+            }
+            Button button = Engine.FindAll<Button>().Where(b => Usable(b) && b.gameObject.name == name).Skip(n - 1).FirstOrDefault();
+            if (n < 1 || button == null)
+            {
+                Console.WriteLine("refused: no button " + (n > 1 ? "number " + n + " " : "") + "named " + name + " is shown and enabled");
+                return;
+            }
+            Press(button, name);
+        }
+
+        static void Press(Button button, string what)
+        {
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.WriteLine("error in " + what + ": " + e.InnerException);
+            }
+        }
+
+        // The methods by which the store and the ads answer; only those services call them.
+        static readonly Type[] ServiceAnswers = { typeof(UnityEngine.Purchasing.IStoreListener), typeof(IPurchaseListener), typeof(UnityEngine.Advertisements.IUnityAdsShowListener) };
+
+        static bool IsServiceAnswer(Type type, string methodName)
+        {
+            return ServiceAnswers.Any(i => i.IsAssignableFrom(type) && i.GetMethods().Any(m => m.Name == methodName));
         }
 
         static void Line(StringBuilder sb, Component c, string text)
@@ -147,6 +197,11 @@ namespace Host
                 Console.WriteLine("unknown type " + typeName);
                 return;
             }
+            if (IsServiceAnswer(type, methodName))
+            {
+                Console.WriteLine("refused: " + type.Name + "." + methodName + " is a service's answer; only the store or the ads call it");
+                return;
+            }
             MethodInfo[] methods = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .Where(m => m.Name == methodName && !m.IsGenericMethod).ToArray();
             if (methods.Length == 0)
@@ -160,6 +215,19 @@ namespace Host
                 if (!Convert(m.GetParameters(), args, out values))
                 {
                     continue;
+                }
+                // A method that the loaded scenes wire to buttons runs only as a tap on one that is shown and enabled.
+                Wiring[] wired = Engine.FindAll<Wiring>(true).Where(w => type.IsInstanceOfType(w.target) && w.method == methodName).ToArray();
+                if (wired.Length > 0)
+                {
+                    Wiring tap = wired.FirstOrDefault(w => w.Usable && w.args.SequenceEqual(values));
+                    if (tap == null)
+                    {
+                        Console.WriteLine("refused: the button for " + type.Name + "." + methodName + (values.Length > 0 ? " " + string.Join(" ", args) : "") + " is not shown or not enabled");
+                        return;
+                    }
+                    Press(tap.button, type.Name + "." + methodName);
+                    return;
                 }
                 object target = null;
                 if (!m.IsStatic)
@@ -253,6 +321,10 @@ namespace Host
             if (t.IsEnum)
             {
                 return Enum.Parse(t, s, true);
+            }
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                return Engine.FindAll<Component>().First(c => t.IsInstanceOfType(c) && c.gameObject.name == s);
             }
             float[] f = s.Split(',').Select(x => float.Parse(x, inv)).ToArray();
             if (t == typeof(Vector2))

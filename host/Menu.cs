@@ -17,7 +17,8 @@ namespace Host
             Fill(m, login.transform, f => f.Name.Contains("HeaderText"));
 
             m.playPanel = Ui("PlayPanel", t);
-            m.gunsUpgradeButton = Button(m.playPanel.transform, "gunsUpgradeButton", "");
+            m.gunsUpgradeButton = OnClick(Button(m.playPanel.transform, "gunsUpgradeButton", ""), m, "UpgradeWeaponButton");
+            OnClick(Button(m.playPanel.transform, "PlayButton", "PLAY"), m, "OnPlayClicked");
             m.gunsUpgradeCostButtonText = Text(m.gunsUpgradeButton.transform, "gunsUpgradeCostButtonText");
             m.upgradeText = Ui("upgradeText", m.playPanel.transform);
             World.Label(m.upgradeText, "Upgrade");
@@ -31,16 +32,19 @@ namespace Host
             MissionUI missions = m.missionPanel.AddComponent<MissionUI>();
             foreach (int n in new[] { 1, 2, 3, 4 })
             {
-                Engine.Set(missions, "Farm_" + n + "_Button", Tab(m.missionPanel.transform, "Farm " + n));
+                Button tab = Tab(m.missionPanel.transform, "Farm " + n).GetComponent<Button>();
+                Engine.Set(missions, "Farm_" + n + "_Button", tab.transform);
+                OnClick(tab, missions, "Farm" + n + "Button");
+                OnClick(tab, missions, "MissionButtons", n);
             }
             Engine.Set(missions, "selected", 120f);
             Engine.Set(missions, "nonSelected", 100f);
             Engine.Set(missions, "animTimer", 0.2f);
             Fill(missions);
 
-            m.playBottomRectTransform = Tab(t, "Play");
-            m.storeBottomRectTransform = Tab(t, "Store");
-            m.missionBottomRectTransform = Tab(t, "Missions");
+            m.playBottomRectTransform = Tab(t, "Play", m, "OpenPlayPanel");
+            m.storeBottomRectTransform = Tab(t, "Store", m, "OpenBulletsPanel");
+            m.missionBottomRectTransform = Tab(t, "Missions", m, "OpenMissionsPanel");
             m.selectedInt_Bottom = 120;
             m.nonSelectedInt_Bottom = 100;
             m.animTimer_Bottom = 0.2f;
@@ -64,7 +68,7 @@ namespace Host
             GameObject go = Ui("GunsUI", parent);
             GunsUI g = go.AddComponent<GunsUI>();
             g.weapons = Assets.Weapons;
-            g.equipButtonImg = Button(panel, "equipButtonImg", "EQUIP").GetComponent<Image>();
+            g.equipButtonImg = OnClick(Button(panel, "equipButtonImg", "EQUIP"), g, "SelectGuns").GetComponent<Image>();
             g.popUp = Boot.Panel(go.transform, "popUp", "Not enough coins");
             GameObject cow = Obj("GunsCow", panel);
             g.playerAnimator = cow.AddComponent<Animator>();
@@ -73,6 +77,8 @@ namespace Host
             Engine.Set(g, "_data", Assets.Store);
             Engine.Set(g, "_bulletsData", store);
             Fill(g, panel, f => !f.Name.StartsWith("change_") && !f.Name.StartsWith("_change") || f.FieldType == typeof(Slider));
+            OnClick(Get<Button>(g, "upgradeButton"), g, "UpgradeWeaponButton");
+            OnClick(g.desc_upgradeButton, g, "UpgradeWeaponButton");
 
             UIManager ui = go.AddComponent<UIManager>();
             ui.missionObj = Assets.MissionIcon;

@@ -113,11 +113,11 @@ namespace Host
             hud.gunSprites = Assets.GunSprites;
             hud.loading = Boot.Panel(canvas.transform, "Loading", "Loading...");
             hud.actionButton = New<Image>("ActionButton", canvas.transform, false);
-            hud.actionButton.gameObject.AddComponent<Button>();
+            OnClick(hud.actionButton.gameObject.AddComponent<Button>(), hud, "OnActionButton");
             hud.joystickCanvasGO = Ui("Controls", canvas.transform);
             Transform controls = hud.joystickCanvasGO.transform;
             controls.gameObject.AddComponent<MobileControlRig>();
-            manager.powerButton = Button(controls, "PowerButton", "Power");
+            manager.powerButton = OnClick(Button(controls, "PowerButton", "Power"), manager._Player, "PowerAnimation");
             manager.powerSlider = New<Image>("PowerMeter", manager.powerButton.transform);
             JoystickCam cam = Ui("CameraStick", controls).AddComponent<JoystickCam>();
             New<Image>("Knob", cam.transform);
@@ -157,6 +157,7 @@ namespace Host
             ui.keySpawnedScreen = Boot.Panel(t, "KeySpawnedScreen", "The key has appeared!");
             ui.rewardedAdsPopupScreen = Boot.Panel(t, "RewardedAdsScreen", "Watch an ad to double the reward");
             Fill(ui, ui.rewardedAdsPopupScreen.transform, f => f.Name.StartsWith("mission"));
+            OnClick(ui.missionRewardedAdsButton, ui, "PlayMissionRewardedAds");
             Fill(ui);
         }
     }

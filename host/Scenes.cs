@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
 using static Host.Build;
 
@@ -38,12 +39,13 @@ namespace Host
         {
             New<SceneSelect>("SceneSelect");
             PenUIManager pen = Ui("PenUI").AddComponent<PenUIManager>();
-            string[] tabs = { "cowPanelButtonTransform", "Coins", "bulletsPanelButtonTransform", "Bullets",
-                "gunPanelButtonTransform_Bottom", "Guns", "storePanelButtonTransform_Bottom", "Store", "missionsPanelButtonTransform_Bottom", "Missions",
-                "changeGunStorePanelButtonTransform_Bottom", "Change gun", "changeGunMissionsPanelButtonTransform_Bottom", "Gun ammo" };
-            for (int i = 0; i < tabs.Length; i += 2)
+            string[] tabs = { "cowPanelButtonTransform", "Coins", "OpenCoinTab", "bulletsPanelButtonTransform", "Bullets", "OpenBulletsTab",
+                "gunPanelButtonTransform_Bottom", "Guns", "OpenGunsTab", "storePanelButtonTransform_Bottom", "Store", "OpenStoreTab",
+                "missionsPanelButtonTransform_Bottom", "Missions", "OpenMissionsTab", "changeGunStorePanelButtonTransform_Bottom", "Change gun", "OpenChangeGunScreen",
+                "changeGunMissionsPanelButtonTransform_Bottom", "Gun ammo", "OpenChangeGunBulletsScreen" };
+            for (int i = 0; i < tabs.Length; i += 3)
             {
-                Engine.Set(pen, tabs[i], Tab(pen.transform, tabs[i + 1]));
+                Engine.Set(pen, tabs[i], Tab(pen.transform, tabs[i + 1], pen, tabs[i + 2]));
             }
             foreach (string screen in new[] { "CompletedPenScreen", "IncompletedPenScreen", "changeGunScreen", "changeGunBulletsScreen" })
             {
@@ -52,6 +54,7 @@ namespace Host
             Engine.Set(pen, "selectedColor", Color.white);
             Engine.Set(pen, "nonSelectedColor", new Color(0.5f, 0.5f, 0.5f, 1f));
             Fill(pen);
+            OnClick(Get<Button>(pen, "playButton"), UIHandler.instance.mainMenuHandler, "OnPlayClicked");
         }
 
         // The environment bundle holds a prefab for every name in the pen layout; the pen bundle its "Surface".

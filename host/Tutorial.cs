@@ -58,7 +58,7 @@ namespace Host
             d.transparentOverlay = new Color(0, 0, 0, 0);
 
             d.mainBG = New<Image>("TapOverlay", t);
-            d.screenClickButton = d.mainBG.gameObject.AddComponent<Button>();
+            d.screenClickButton = OnClick(d.mainBG.gameObject.AddComponent<Button>(), d, "ScreenClick");
             d.tapToContinueGO = Boot.Panel(t, "TapToContinue", "Tap to continue");
             d.scene_Panel = Ui("Scenes", t);
             d.scene_0_cow = Ui("scene_0_cow", d.scene_Panel.transform);
@@ -90,7 +90,7 @@ namespace Host
             Fill(guns);
 
             d.allSetPopup = Boot.Panel(t, "AllSet", "All set! Now save your friends.");
-            d.skipButton = Button(t, "SkipButton", "Skip").gameObject;
+            d.skipButton = OnClick(Button(t, "SkipButton", "Skip"), d, "LoadUIScene").gameObject;
             Fill(d);
         }
     }

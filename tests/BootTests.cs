@@ -28,4 +28,24 @@ public class BootTests
         Assert.Contains(": 56", screen);
         File.Delete(prefs);
     }
+
+    // Typed lines are taps: a method wired to buttons runs only through one that is shown and enabled, a
+    // service's answer never runs and `tap` presses a button by name.
+    [Fact]
+    public void TypedLinesAreTapsThatAButtonOffOrAServiceAnswerRefuses()
+    {
+        Host.Game.Start(null);
+        foreach (string line in new[] { "DialogHandler.ScreenClick", "DialogHandler.ScreenClick", "DialogHandler.ScreenClick" })
+        {
+            Host.Game.Execute(line);
+        }
+        Assert.Contains("refused", Host.Game.Execute("DialogHandler.ScreenClick"));
+        Assert.Contains("scene_3_Text: Hold the left stick", Host.Game.Execute("show"));
+        Assert.Contains("refused", Host.Game.Execute("InAppManager.OnProductPurchased " + InAppManager.KeyProduct));
+        Assert.False(GameController.Instance.userData.keyCollected);
+
+        Host.Game.Execute("tap SkipButton");
+        Host.Game.Execute("wait 2");
+        Assert.Contains("scene: Farm 1", Host.Game.Execute("show"));
+    }
 }

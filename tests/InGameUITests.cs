@@ -69,7 +69,7 @@ public class InGameUITests
         Assert.False(ui.rewardedAdsPopupScreen.activeSelf);
         Assert.Equal(1, Time.timeScale);
 
-        ui.UpdatedCoinsCollected(120, 0.5f, ui.coinsText);
+        Host.Game.Execute("InGameUI.UpdatedCoinsCollected 120 0.5 RunCoins");
         Assert.Contains("\"totalCoins\":170", PlayerPrefs.GetString(Const.PrefKeys.UserData));
         Host.Game.Execute("wait 2");
         Assert.Equal("+170", ui.coinsText.text);

@@ -106,8 +106,8 @@ public class MenuTests : IDisposable
         Assert.False(UIHandler.instance.mainMenuHandler.gunsUpgradeButton.interactable);
         Assert.Equal(2000, User.totalCoins);
         string screen = Do("MainMenuHandler.UpgradeWeaponButton", "show");
+        Assert.Contains("refused", screen);
         Assert.Contains("gunsUpgradeCostButtonText: Full", screen);
-        Assert.Contains("titleText: Fully upgraded", screen);
         Assert.Equal(2000, User.totalCoins);
         Assert.Equal(4, Guns[1].weaponInfo.weaponLevel);
     }
@@ -153,11 +153,13 @@ public class MenuTests : IDisposable
         Assert.Contains("Label: 100 ammo for 50 coins", store);
         Assert.Contains("Label: 1,500 ammo for 500 coins", store);
         Assert.Contains("ammoHeaderText: 100", Do("GunsUI.BuyAmmoPack 0", "wait 1.2", "show"));
+        // The store's own entries are pressed by name.
+        Assert.Contains("ammoHeaderText: 600", Do("tap AmmoPack 1", "wait 1.2", "show"));
         Assert.Contains("popUp label: Not enough coins", Do("GunsUI.BuyAmmoPack 2", "show"));
         Assert.Empty(Engine.Errors);
         Host.Game.Start(prefs);
-        Assert.Equal(250, User.totalCoins);
-        Assert.Equal(100, User.totalAmmo);
+        Assert.Equal(50, User.totalCoins);
+        Assert.Equal(600, User.totalAmmo);
     }
 
     [Fact]
