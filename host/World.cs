@@ -180,7 +180,7 @@ namespace Host
             GameObject go = At("Main Camera", cow.position + new Vector3(0, 7.5f, -6));
             go.tag = "MainCamera";
             Camera cam = go.AddComponent<Camera>();
-            go.AddComponent<UnityStandardAssets.Utility.FollowTarget>().target = cow;
+            go.AddComponent<UnityStandardAssets.Utility.FollowTarget>();
             go.AddComponent<EZCameraShake.CameraShaker>();
             return cam;
         }

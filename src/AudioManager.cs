@@ -1,15 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Persistent sound player. No audio is mixed here: it keeps the names of the sounds playing,
-/// which StopSound removes.
+/// Persistent sound player. There is no audio device here, so a sound is played or stopped silently.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
     public static AudioManager instance;
-
-    public List<string> playing = new List<string>();
 
     void Awake()
     {
@@ -18,14 +14,9 @@ public class AudioManager : MonoBehaviour
 
     public void PlaySound(string soundName)
     {
-        if (!playing.Contains(soundName))
-        {
-            playing.Add(soundName);
-        }
     }
 
     public void StopSound(string soundName)
     {
-        playing.Remove(soundName);
     }
 }

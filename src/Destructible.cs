@@ -19,8 +19,8 @@ public class Destructible : MonoBehaviour
 
     public void Damage()
     {
-        // All cases run the same steps in the same order. Only the mission's PrimaryParam and
-        // Territory differ: Crate/Land, GoldenChest/Land, Water_Crate/Water.
+        // Each case breaks the object and drops its loot; crate, chest and water crate count their
+        // mission (Crate/Land, GoldenChest/Land, Water_Crate/Water), the barrel moves the tutorial on.
         switch (destructibleType)
         {
             case DestructibleType.CRATE:

@@ -28,39 +28,15 @@ namespace EZCameraShake
 
 namespace UnityStandardAssets.Utility
 {
+    // The camera's follow script; with no camera drawn, its zoom does nothing.
     public class FollowTarget : MonoBehaviour
     {
-        public Transform target;
-        public Vector3 offset = new Vector3(0f, 7.5f, 0f);
-        public float zoomFactor = 0.5f;   // offset scale while zoomed in
-        public bool zoomedIn;
-        Vector3 normalOffset;
-
-        void LateUpdate()
-        {
-            if (target != null)
-            {
-                transform.position = target.position + offset;
-            }
-        }
-
         public void CameraZoomIn()
         {
-            if (!zoomedIn)
-            {
-                normalOffset = offset;
-                offset = offset * zoomFactor;
-                zoomedIn = true;
-            }
         }
 
         public void CameraZoomOut()
         {
-            if (zoomedIn)
-            {
-                offset = normalOffset;
-                zoomedIn = false;
-            }
         }
     }
 }

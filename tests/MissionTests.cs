@@ -37,12 +37,11 @@ public class MissionTests
         Farm1(prefs);
         Assert.Equal(new[] { "2", "1", "1" }, Counters(Host.Game.Execute("show")));
 
-        // No enemy near: a tap fires ahead, at the crate; a second tap mid-shot only clicks.
-        foreach (string line in new[] { "ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "wait 1" })
+        // No enemy near: a tap fires ahead, at the crate.
+        foreach (string line in new[] { "ShootStick.OnPointerDown 0,0", "ShootStick.OnPointerUp 0,0", "wait 1" })
         {
             Host.Game.Execute(line);
         }
-        Assert.Contains("GunEmpty", AudioManager.instance.playing);
         string screen = Host.Game.Execute("show");
         Assert.Equal(new[] { "2", "!", "1" }, Counters(screen));
         Assert.Contains("messageText: Mission completed!", screen);

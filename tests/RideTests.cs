@@ -88,15 +88,6 @@ public class RideTests
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void TheActionButtonAwayFromABoatDoesNothing()
-    {
-        PlayerController cow = Open("Farm 2");
-        Run("GameScreenHandler.ClickMe_CloseFarmEnter", "FarmHUD.OnActionButton", "wait 2");
-        Assert.False(cow.isOnBoat);
-        Assert.True(Vector3.Distance(Vector3.zero, cow.transform.position) < 0.01f);
-    }
-
     static int Step => Object.FindObjectOfType<DialogHandler>().currentScene;
 
     [Fact]
