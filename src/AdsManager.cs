@@ -58,5 +58,6 @@ public class AdsManager : MonoBehaviour, IUnityAdsShowListener
                 FindObjectOfType<InGameUI>().EnableEnemies();
                 break;
         }
+        screens.UpdateGameCoinsAndAmmoData(user.totalCoins, user.totalAmmo);
     }
 }

@@ -111,7 +111,7 @@ public class FarmManager : GameManager
                 // later iterations.
                 cleanPen.transform.SetSiblingIndex(sIndex);
 
-                InstantiateFriends(cleanPen.transform);
+                InstantiateFriends(cleanPen.transform, i);
             }
 
             // Five opened pens means every slot on this farm is restored, so the entry barrier is
@@ -132,12 +132,10 @@ public class FarmManager : GameManager
         }
     }
 
-    void InstantiateFriends(Transform _pos)
+    void InstantiateFriends(Transform _pos, int pen)
     {
-        // The animal is picked by the total opened pen count, not the current loop index, so all
-        // restored pens in one pass get the same animal; a count of 0 would index -1.
-        var pen = GameController.Instance.gameData.PenToOpen(((FarmManager)GameManager.Instance).currentFarm - 1);
-        var animal = ((FarmStats)GameManager.Instance.stats).farmFriends[pen - 1];
+        // The animal is the friend rescued from this pen: the loop's index, in rescue order.
+        var animal = ((FarmStats)GameManager.Instance.stats).farmFriends[pen];
         for (int i = 0; i < 3; i++)
         {
             var obj = GameObject.Instantiate(animal, _pos.position, Quaternion.identity);

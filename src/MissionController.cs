@@ -145,6 +145,7 @@ public class MissionController
                 data.missionView.missionButton.interactable = false;
                 data.missionData.claimed = true;
                 GameController.Instance.userData.UpdateCoins(data.missionData.Reward);
+                UIHandler.instance.gameScreenHandler.UpdateGameCoinsAndAmmoData(GameController.Instance.userData.totalCoins, GameController.Instance.userData.totalAmmo);
                 missionContainer.SaveMissions();
             };
             missionReward(true);

@@ -37,11 +37,9 @@ public class MissionUI : MonoBehaviour
     {
         Farm_1_Button.GetComponent<Button>().interactable = Farm_2_Button.GetComponent<Button>().interactable = Farm_3_Button.GetComponent<Button>().interactable = Farm_4_Button.GetComponent<Button>().interactable = false;
         Farm_1_Button.GetComponent<Image>().sprite = Farm_2_Button.GetComponent<Image>().sprite = Farm_3_Button.GetComponent<Image>().sprite = Farm_4_Button.GetComponent<Image>().sprite = lockedImg;
-        // This value decides every later state. With GetCurrentFarm() returning 1, currentFarm is
-        // 4 and all four tabs unlock. Any result outside 1..4 matches no branch in
-        // SetFarmMissionsButtons, so all tabs keep the locked look and stay non-interactable from
-        // the reset above.
-        currentFarm = GameController.Instance.gameData.GetCurrentFarm() + 3;
+        // This value decides every later state: the current farm, 1 to 4, so farm 2 opens tabs 1
+        // and 2.
+        currentFarm = GameController.Instance.gameData.GetCurrentFarm();
     }
 
     /// <summary>
@@ -262,7 +260,7 @@ public class MissionUI : MonoBehaviour
 
     /// <summary>
     /// _number is the farm's 1-based number from the button. PenToOpen takes a 0-based index, so
-    /// farm 1 becomes index 0.
+    /// farm 1 becomes index 0. A completed farm (PenToOpen 5) shows its last set.
     /// </summary>
     public void MissionButtons(int _number)
     {
@@ -271,6 +269,6 @@ public class MissionUI : MonoBehaviour
         UIManager manager = FindObjectOfType<UIManager>();
         // The list is built from UIManager's prefabs and placed under missionsParent. The last
         // argument is passed as null.
-        GameController.Instance.missionController.DisplayMissions(manager.missionObj, manager.missionKeyObj, manager.rescueDuckObject, manager.rescueTextObject, manager.missionsParent.transform, GameController.Instance.gameData.PenToOpen(_number - 1) + (_number - 1) * 5, null);
+        GameController.Instance.missionController.DisplayMissions(manager.missionObj, manager.missionKeyObj, manager.rescueDuckObject, manager.rescueTextObject, manager.missionsParent.transform, System.Math.Min(GameController.Instance.gameData.PenToOpen(_number - 1), 4) + (_number - 1) * 5, null);
     }
 }

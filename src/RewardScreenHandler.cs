@@ -61,6 +61,6 @@ public class RewardScreenHandler : MonoBehaviour
     {
         UIHandler.instance.DisableGamePopups(gameObject);
 
-        FindObjectOfType<HUDController>().joystickCanvasGO.SetActive(true);
+        UIHandler.instance.joystickCanvas.SetActive(true);
     }
 }

@@ -62,7 +62,7 @@ public class FarmTests
         {
             Transform pen = farm.penParent.GetChild(i);
             Assert.Equal(i < 2 ? "Rescued pen(Clone)" : "Pen " + i, pen.name);
-            Assert.Equal(i < 2 ? 3 : 0, pen.GetComponentsInChildren<Transform>().Count(t => t.name == "Friend 1(Clone)"));
+            Assert.Equal(i < 2 ? 3 : 0, pen.GetComponentsInChildren<Transform>().Count(t => t.name == "Friend " + i + "(Clone)"));
         }
         Assert.Equal(new[] { 2, 3, 4 }, farm.lockedPenIndices);
         Assert.True(farm.farmEntryStop.activeSelf);

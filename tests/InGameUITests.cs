@@ -67,6 +67,8 @@ public class InGameUITests
         Host.Game.Execute("InGameUI.PlayMissionRewardedAds");
         Assert.Equal(50, GameController.Instance.userData.totalCoins);
         Assert.False(ui.rewardedAdsPopupScreen.activeSelf);
+        Host.Game.Execute("wait 1.2");
+        Assert.Equal("50", UIHandler.instance.gameScreenHandler.gameCoinText.text);
         Assert.Equal(1, Time.timeScale);
 
         ui.UpdatedCoinsCollected(120, 0.5f, ui.coinsText);

@@ -65,11 +65,16 @@ public class MissionTests
         Assert.Equal(50, GameController.Instance.userData.totalCoins);
         Assert.True(Saved(0, 1).claimed);
         Assert.False(crate.interactable);
+        Host.Game.Execute("wait 1.2");
+        Assert.Equal("50", UIHandler.instance.gameScreenHandler.gameCoinText.text);
         Assert.Contains("popUpTitleText: Double your reward.", Host.Game.Execute("show"));
         Host.Game.Execute("RewardScreenHandler.ClickME_Reward");
         Host.Game.Execute("wait 2");
         Assert.Equal(100, GameController.Instance.userData.totalCoins);
         Assert.Contains("rewardText: 100", Host.Game.Execute("show"));
+        // The screen closes itself and gives the sticks back.
+        Host.Game.Execute("wait 2");
+        Assert.True(UIHandler.instance.joystickCanvas.activeSelf);
         Assert.Empty(Engine.Errors);
 
         Host.Game.Start(prefs);
