@@ -49,6 +49,8 @@ namespace Host
                 boat.AddComponent<Rigidbody>().isKinematic = true;
                 boat.AddComponent<BoatJumpTrigger>();
                 World.Trigger("Bridge", "Bridge", new Vector3(10, 0.5f, -27), new Vector3(4, 1, 6));
+                // Farm 2's first set breaks a crate on the water, beside the boat's way to the bridge.
+                World.Breakable("Water crate", Destructible.DestructibleType.WATER_CRATE, new Vector3(14, 0, -18), 10, 10);
             }
             Fill(farm, null, f => f.Name != "keyTargetedObject");
         }

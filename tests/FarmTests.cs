@@ -108,6 +108,11 @@ public class FarmTests
         Assert.Empty(Counters());
         Do("GameScreenHandler.ClickMe_CloseFarmEnter");
         Assert.Equal(new[] { "4", "1", "1" }, Counters());
+        // The set completes in play (the crate on the water shot from the shore, four kills); the key appears.
+        Shoot("61,-79");
+        Do(Enumerable.Repeat("GameManager.EnemyKilled null Wolf", 4).ToArray());
+        Assert.Equal(new[] { "!", "!", "1" }, Counters());
+        Assert.True(GameManager.Instance.keys[0].activeSelf);
         Do("UIHandler.Load_Scene Farm 2", "wait 1");
         Assert.DoesNotContain("FarmEnter", Do("show"));
         Assert.Equal(3, Counters().Length);
