@@ -150,6 +150,13 @@ public class FarmTests
         Assert.Equal((1, 1), (BaseScript.enemies.Count, Live("Enemy death")));
         Do("wait 1");
         Assert.Equal(2, BaseScript.enemies.Count);
+        // The wolf comes from its diagonal to stand beside the cow, and shots kill it there too.
+        BaseScript wolf = BaseScript.enemies[0];
+        Do("wait 9");
+        Assert.InRange(Vector3.Distance(wolf.transform.position, Cow.transform.position), 1f, 1.6f);
+        Shoot();
+        Shoot();
+        Assert.True(wolf == null);
         Assert.Empty(Engine.Errors);
     }
 

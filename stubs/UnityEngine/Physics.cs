@@ -36,8 +36,8 @@ namespace UnityEngine
 
         internal int Id => serial;
 
-        // World axis-aligned box: centre and half extents.
-        internal abstract void WorldBox(out Vector3 centre, out Vector3 half);
+        // World box: centre and half extents along the axes of frame (identity: axis-aligned).
+        internal abstract void WorldBox(Quaternion frame, out Vector3 centre, out Vector3 half);
     }
 
     public class BoxCollider : Collider
@@ -45,14 +45,14 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
-        internal override void WorldBox(out Vector3 centre, out Vector3 half)
+        internal override void WorldBox(Quaternion frame, out Vector3 centre, out Vector3 half)
         {
             Transform t = transform;
             Vector3 s = t.lossyScale;
-            Quaternion r = t.rotation;
-            centre = t.position + r * new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
+            Quaternion r = Quaternion.Inverse(frame) * t.rotation;
+            centre = t.position + t.rotation * new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
             Vector3 e = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
-            // A rotated box is enclosed by the axis-aligned box of its corners.
+            // A box rotated in the frame is enclosed by the frame-aligned box of its corners.
             Vector3 ax = r * Vector3.right, ay = r * Vector3.up, az = r * Vector3.forward;
             half = new Vector3(
                 Math.Abs(ax.x) * e.x + Math.Abs(ay.x) * e.y + Math.Abs(az.x) * e.z,
@@ -111,7 +111,7 @@ namespace UnityEngine
             return Cast(origin, Vector3.zero, direction, maxDistance, layerMask, out _);
         }
 
-        // Axis-aligned sweep: the orientation of the cast box is ignored.
+        // The orientation of the cast box is ignored: it is swept along each hit box's own axes.
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo,
             Quaternion orientation, float maxDistance, int layerMask)
         {
@@ -148,18 +148,20 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                c.WorldBox(out Vector3 bc, out Vector3 bh);
-                if (!Enter(origin, dir, bc - bh - half, bc + bh + half, out float t, out Vector3 normal)
+                // Each box is tested in its own rotated frame.
+                Quaternion r = c.transform.rotation, inv = Quaternion.Inverse(r);
+                c.WorldBox(r, out Vector3 bc, out Vector3 bh);
+                Vector3 o = inv * (origin - bc), d = inv * dir;
+                if (!Enter(o, d, (bh + half) * -1f, bh + half, out float t, out Vector3 normal)
                     || t > maxDistance || t >= best)
                 {
                     continue;
                 }
                 best = t;
-                Vector3 p = origin + dir * t;
+                Vector3 p = o + d * t;
                 // Contact point: the nearest point of the hit box to the swept centre.
-                p = new Vector3(Math.Clamp(p.x, bc.x - bh.x, bc.x + bh.x), Math.Clamp(p.y, bc.y - bh.y, bc.y + bh.y),
-                    Math.Clamp(p.z, bc.z - bh.z, bc.z + bh.z));
-                hit = new RaycastHit { point = p, normal = normal, hitCollider = c };
+                p = bc + r * new Vector3(Math.Clamp(p.x, -bh.x, bh.x), Math.Clamp(p.y, -bh.y, bh.y), Math.Clamp(p.z, -bh.z, bh.z));
+                hit = new RaycastHit { point = p, normal = r * normal, hitCollider = c };
             }
             return hit.hitCollider != null;
         }
@@ -220,7 +222,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 owner[i] = cols[i].attachedRigidbody;
-                cols[i].WorldBox(out centre[i], out half[i]);
+                cols[i].WorldBox(Quaternion.identity, out centre[i], out half[i]);
             }
 
             foreach (Rigidbody rb in Engine.FindAll<Rigidbody>())
