@@ -62,7 +62,7 @@ public class FarmTests
         {
             Transform pen = farm.penParent.GetChild(i);
             Assert.Equal(i < 2 ? "Rescued pen(Clone)" : "Pen " + i, pen.name);
-            Assert.Equal(i < 2 ? 3 : 0, pen.GetComponentsInChildren<Transform>().Count(t => t.name == "Friend 1(Clone)"));
+            Assert.Equal(i < 2 ? 3 : 0, pen.GetComponentsInChildren<Transform>().Count(t => t.name == "Friend " + i + "(Clone)"));
         }
         Assert.Equal(new[] { 2, 3, 4 }, farm.lockedPenIndices);
         Assert.True(farm.farmEntryStop.activeSelf);
@@ -108,6 +108,11 @@ public class FarmTests
         Assert.Empty(Counters());
         Do("GameScreenHandler.ClickMe_CloseFarmEnter");
         Assert.Equal(new[] { "4", "1", "1" }, Counters());
+        // The set completes in play (the crate on the water shot from the shore, four kills); the key appears.
+        Shoot("61,-79");
+        Do(Enumerable.Repeat("GameManager.EnemyKilled null Wolf", 4).ToArray());
+        Assert.Equal(new[] { "!", "!", "1" }, Counters());
+        Assert.True(GameManager.Instance.keys[0].activeSelf);
         Do("UIHandler.Load_Scene Farm 2", "wait 1");
         Assert.DoesNotContain("FarmEnter", Do("show"));
         Assert.Equal(3, Counters().Length);
@@ -145,6 +150,13 @@ public class FarmTests
         Assert.Equal((1, 1), (BaseScript.enemies.Count, Live("Enemy death")));
         Do("wait 1");
         Assert.Equal(2, BaseScript.enemies.Count);
+        // The wolf comes from its diagonal to stand beside the cow, and shots kill it there too.
+        BaseScript wolf = BaseScript.enemies[0];
+        Do("wait 9");
+        Assert.InRange(Vector3.Distance(wolf.transform.position, Cow.transform.position), 1f, 1.6f);
+        Shoot();
+        Shoot();
+        Assert.True(wolf == null);
         Assert.Empty(Engine.Errors);
     }
 
