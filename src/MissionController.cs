@@ -136,9 +136,8 @@ public class MissionController
 
             UIHandler.instance.Open_Rewarded_Ads_Screen("Double your reward.", data.missionData.Reward, false);
 
-            // Each click replaces this callback, so the reward screen claims only the mission
-            // clicked last. The bool argument is not read. The claim pays the reward once; the
-            // reward screen's ad can double it.
+            // The tap claims the mission and pays its reward once, right away; the reward screen's ad
+            // pays it again. The bool argument is not read.
             missionReward = arg0 =>
             {
                 Debug.Log("data is " + data.missionData.Description);

@@ -170,26 +170,25 @@ public class MenuTests : IDisposable
         Do("MainMenuHandler.OpenBulletsPanel");
         Assert.True(m.storePanel.activeSelf && !m.playPanel.activeSelf && !m.missionPanel.activeSelf);
         Assert.Equal(GameController.PopUp.STORE, GameController.Instance.popUpOpened);
-        string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.Farm1Button", "MissionUI.MissionButtons 1", "show");
+        // A region tab lists that farm's set.
+        string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.Farm1Button", "show");
         Assert.Equal(GameController.PopUp.CHARACTERS, GameController.Instance.popUpOpened);
-        Assert.True(Named("Farm 1").GetComponent<Button>().interactable && !Named("Farm 2").GetComponent<Button>().interactable);
+        Assert.Equal(new[] { true, false, false, false }, Tabs());
         Assert.Contains("Counter: 2\nCounter: 1\nCounter: 1", list.Replace("\r", ""));
         Do("MainMenuHandler.OpenPlayPanel");
         Assert.True(m.playPanel.activeSelf && !m.missionPanel.activeSelf);
         Assert.Equal(GameController.PopUp.GUNS, GameController.Instance.popUpOpened);
         Assert.Empty(Engine.Errors);
-    }
 
-    [Fact]
-    public void OnFarm2TwoTabsOpenAndATabListsThatFarmsOwnSet()
-    {
+        // Farm 1 completed: on farm 2 two tabs open; farm 1's lists its last set (Kill 5, golden chest, power, key).
         Menu(0, 0, d => { foreach (PenData pen in d.farmData[0].penData) pen.locked = false; d.farmData[0].completed = true; });
-        string list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.MissionButtons 2", "show");
+        list = Do("MainMenuHandler.OpenMissionsPanel", "MissionUI.MissionButtons 2", "show");
         Assert.Contains("Counter: 4\nCounter: 1\nCounter: 1", list.Replace("\r", ""));
-        Assert.Equal(new[] { true, true, false, false }, new[] { 1, 2, 3, 4 }.Select(f => Named("Farm " + f).GetComponent<Button>().interactable));
-        // Farm 1's tab lists its last set (Kill 5, golden chest, power, key).
+        Assert.Equal(new[] { true, true, false, false }, Tabs());
         Assert.Contains("Counter: 5\nCounter: 1\nCounter: 1\nCounter: 1", Do("MissionUI.MissionButtons 1", "show").Replace("\r", ""));
     }
+
+    static bool[] Tabs() => new[] { 1, 2, 3, 4 }.Select(f => Named("Farm " + f).GetComponent<Button>().interactable).ToArray();
 
     [Fact]
     public void PenUIManagerTabsAndScreensSwitch()

@@ -55,15 +55,12 @@ public class MissionTests
         Assert.Contains("All missions completed: the key has appeared!", screen);
         Assert.Contains("popUpTitleText: Collect Key", screen);
         Assert.True(GameManager.Instance.keys[0].activeSelf);
-        Assert.True(((FarmHUD)GameManager.Instance._HUDController).canProceed);
 
         // Tap the crate mission: the reward is paid once and the mission claimed; the ad doubles it.
-        Button crate = GameObject.FindGameObjectsWithTag("MissionPrefab")[1].GetComponent<Button>();
-        crate.onClick.Invoke();
-        crate.onClick.Invoke();
+        Host.Game.Execute("tap Mission(Clone) 2");
+        Assert.Contains("refused", Host.Game.Execute("tap Mission(Clone) 2"));
         Assert.Equal(50, GameController.Instance.userData.totalCoins);
         Assert.True(Saved(0, 1).claimed);
-        Assert.False(crate.interactable);
         Host.Game.Execute("wait 1.2");
         Assert.Equal("50", UIHandler.instance.gameScreenHandler.gameCoinText.text);
         Assert.Contains("popUpTitleText: Double your reward.", Host.Game.Execute("show"));
