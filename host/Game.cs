@@ -136,6 +136,7 @@ namespace Host
             Console.Write(sb.ToString());
         }
 
+        // A tap reaches a button only while it is shown, enabled and interactable.
         static bool Usable(Button b)
         {
             return b.enabled && b.gameObject.activeInHierarchy && b.interactable;
@@ -220,7 +221,7 @@ namespace Host
                 Wiring[] wired = Engine.FindAll<Wiring>(true).Where(w => type.IsInstanceOfType(w.target) && w.method == methodName).ToArray();
                 if (wired.Length > 0)
                 {
-                    Wiring tap = wired.FirstOrDefault(w => w.Usable && w.args.SequenceEqual(values));
+                    Wiring tap = wired.FirstOrDefault(w => Usable(w.button) && w.args.SequenceEqual(values));
                     if (tap == null)
                     {
                         Console.WriteLine("refused: the button for " + type.Name + "." + methodName + (values.Length > 0 ? " " + string.Join(" ", args) : "") + " is not shown or not enabled");

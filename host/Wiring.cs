@@ -13,12 +13,6 @@ namespace Host
         public string method;
         public object[] args;
 
-        // A tap reaches the button only while it is shown, enabled and interactable.
-        public bool Usable
-        {
-            get { return button.enabled && button.gameObject.activeInHierarchy && button.interactable; }
-        }
-
         public void Call()
         {
             target.GetType().GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
