@@ -94,7 +94,6 @@ namespace Host
             GameObject template = Obj("Bullet", root.transform, false);
             BulletScriptPlayer bullet = template.AddComponent<BulletScriptPlayer>();
             bullet.layerMask = LayerMask.GetMask("Enemy", "Default");
-            bullet.speed = 40f;
             bullet.maxLifeTime = 1.5f;
             bullet.hitEffect = Effect("Hit effect");
             return root.transform;

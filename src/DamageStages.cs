@@ -10,9 +10,10 @@ public class DamageStages : MonoBehaviour
 
     private void OnDisable()
     {
-        // Disabling always leaves the last model shown.
+        // Disabling always leaves the last model shown, and it becomes the current stage.
         houses[currentStage].SetActive(false);
         houses[houses.Length - 1].SetActive(true);
+        currentStage = houses.Length - 1;
     }
 
     public void UpdateStage(float health)

@@ -613,10 +613,9 @@ public class DialogHandler : MonoBehaviour
             }
         }
         barrel_Transform.gameObject.SetActive(false);
-        // The pop-in animation runs on the step 8 dialog panel, while the text is written to the
-        // step 8 Auto text field.
-        scene_8_dialogPanel.GetComponent<RectTransform>().localScale = Vector3.zero;
-        scene_8_dialogPanel.GetComponent<RectTransform>().DOScale(Vector3.one, _animSpeed).SetEase(Ease.OutElastic, 2, 1f);
+        // The pop-in animation runs on the step 8 Auto dialog panel, where the text is written.
+        scene_8_A_dialogPanel.GetComponent<RectTransform>().localScale = Vector3.zero;
+        scene_8_A_dialogPanel.GetComponent<RectTransform>().DOScale(Vector3.one, _animSpeed).SetEase(Ease.OutElastic, 2, 1f);
         main_joystick_panel.SetActive(true);
         scene_8_A_Text.text = tManager.dialogs[8];
     }

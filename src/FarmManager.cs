@@ -141,8 +141,7 @@ public class FarmManager : GameManager
             var obj = GameObject.Instantiate(animal, _pos.position, Quaternion.identity);
             obj.transform.SetParent(cleanPen.GetComponent<GetPathLists>().AssignCurves().transform);
             obj.transform.localPosition = Vector3.zero;
-            // An all-zero quaternion is not a valid rotation.
-            obj.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            obj.transform.localRotation = Quaternion.identity;
             obj.transform.localScale = new Vector3(15, 15, 15);
         }
     }

@@ -103,8 +103,8 @@ public class InGameUI : MonoBehaviour
         Debug.LogError("final " + GameController.Instance.userData.totalCoins);
 
         // SetUpdate(true) makes the tween ignore timeScale, so the count still runs while the game
-        // is paused. It goes from the last shown value up to the new total.
-        DOTween.To(() => tempCoinInt, x => tempCoinInt = x, GameController.Instance.userData.totalCoins, 1.0f).SetDelay(_delay).SetUpdate(true).
+        // is paused. It goes from the last shown value to the coins given.
+        DOTween.To(() => tempCoinInt, x => tempCoinInt = x, _totalCoins, 1.0f).SetDelay(_delay).SetUpdate(true).
             OnUpdate(() =>
             {
                 _textmeshText.text = "+" + tempCoinInt.ToString("N0");

@@ -227,14 +227,15 @@ public class Locomotion: IWeaponHandler
         }
 
         // Measured against the previous call's position, before lastPosition is refreshed below.
-        distanceTravelled += Vector3.Distance(playerTransform.position, lastPosition);
+        float step = Vector3.Distance(playerTransform.position, lastPosition);
+        distanceTravelled += step;
 
         if (!playerController.isTutorial && !GameManager.Instance.debug)
         {
-            // Each moving call adds 1 to the Travel mission, not the measured distance. Water or
-            // Land is picked by isOnBoat.
+            // Each moving call adds the measured distance to the Travel mission. Water or Land is
+            // picked by isOnBoat.
             GameController.Instance.missionController.UpdateMission(OMission.GetMission(OMissionData.GetMissionData(MissionEnums.MissionTypes.Travel, MissionEnums.PrimaryParam.Distance, MissionEnums.SecondaryParam.Any,
-               playerController.isOnBoat ? MissionEnums.Territory.Water : MissionEnums.Territory.Land)), 1f);
+               playerController.isOnBoat ? MissionEnums.Territory.Water : MissionEnums.Territory.Land)), step);
 
         }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using TMPro;
 
@@ -31,13 +32,13 @@ public class LoginHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Each counter starts from the number now displayed. This relies on the label holding N0 text
-    /// whose only separator is a comma, so int.Parse can read it.
+    /// Each counter starts from the number now displayed. The label holds N0 text, read back with
+    /// the group separator of the same culture.
     /// </summary>
     public void UpdateData(int coins, int ammo)
     {
-        StartCoroutine(BattleCowExt.CountTo(int.Parse(coinsText.text.Replace(",", string.Empty)), coins, coinsText));
-        StartCoroutine(BattleCowExt.CountTo(int.Parse(ammoText.text.Replace(",", string.Empty)), ammo, ammoText));
+        StartCoroutine(BattleCowExt.CountTo(int.Parse(coinsText.text, NumberStyles.AllowThousands), coins, coinsText));
+        StartCoroutine(BattleCowExt.CountTo(int.Parse(ammoText.text, NumberStyles.AllowThousands), ammo, ammoText));
     }
 
     void FacebookSDKInit()

@@ -56,8 +56,8 @@ public class MainMenuHandler : MonoBehaviour
     /// </summary>
     int index = 0;
     /// <summary>
-    /// The upgrade tier shown on the sliders. It is set from weaponLevel when switching guns or
-    /// after an upgrade, but not in OnEnable.
+    /// The upgrade tier shown on the sliders. It is set from weaponLevel when the menu opens, when
+    /// switching guns and after an upgrade.
     /// </summary>
     int upgradeIndex = 0;
     bool selected = false;
@@ -85,8 +85,13 @@ public class MainMenuHandler : MonoBehaviour
     int myCoinInt, myAmmoInt;
     private void OnEnable()
     {
-        // Each time the menu opens, it returns to the first weapon.
+        // Each time the menu opens, it returns to the first weapon, in both hands.
+        leftHand.GetChild(index).gameObject.SetActive(false);
+        rightHand.GetChild(index).gameObject.SetActive(false);
         index = 0;
+        leftHand.GetChild(index).gameObject.SetActive(true);
+        rightHand.GetChild(index).gameObject.SetActive(true);
+        upgradeIndex = GameController.Instance.weaponController.GetWeapons()[index].weaponInfo.weaponLevel;
         upgradeText.SetActive(false);
         ResetAnim();
 
@@ -160,6 +165,8 @@ public class MainMenuHandler : MonoBehaviour
         animatorOverride["PistolIdle"] = GameController.Instance.weaponController.GetWeapons()[index].weaponDetails.controller["PistolIdle"];
 
         upgradeIndex = GameController.Instance.weaponController.GetWeapons()[index].weaponInfo.weaponLevel;
+        // Upgrading stays possible only while the new gun has a higher tier.
+        gunsUpgradeButton.interactable = upgradeIndex < GameController.Instance.weaponController.GetWeapons()[index].weaponDetails.weaponUpgrades.Length - 1;
 
         UpdateGuns();
     }

@@ -16,7 +16,7 @@ public class MissionContainer
         string json = PlayerPrefs.GetString(kMissionData, null);
         if (string.IsNullOrEmpty(json))
         {
-            // Room is kept for five sets per file. Sets past that are dropped by the bound check
+            // Room is kept for five sets per file. Sets past that are dropped by the bound checks
             // below.
             missionSet = new MissionSet[5 * missionFile.Length];
             Debug.LogError("Missions set " + 5 * missionFile.Length);
@@ -26,9 +26,16 @@ public class MissionContainer
               
                 // An "End" entry closes the current set, so sets run over file boundaries: a file
                 // with no End carries on into the same set as the next file.
+                if (count >= missionSet.Length)
+                {
+                    break;
+                }
                 MissionRoot missionRoot = JsonUtility.FromJson<MissionRoot>(missionFile[index].text);
-                missionSet[count] = new MissionSet();
-                missionSet[count].missions = new System.Collections.Generic.List<OMission>();
+                if (missionSet[count] == null)
+                {
+                    missionSet[count] = new MissionSet();
+                    missionSet[count].missions = new System.Collections.Generic.List<OMission>();
+                }
                 for(int i = 0; i < missionRoot.Missions.Length; i++)
                 {
 

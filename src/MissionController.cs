@@ -42,7 +42,7 @@ public class MissionController
 
     public void ResetMissions()
     {
-        // Only set 0 is reset, and the key flag is cleared and saved along with it.
+        // Only set 0 is reset and saved, and the key flag is cleared and saved along with it.
         LoadSets();
         foreach (OMission mission in missionContainer.missionSet[0].missions)
         {
@@ -51,6 +51,7 @@ public class MissionController
             GameController.Instance.userData.Save();
             mission.missionData.currentValue = 0;
         }
+        missionContainer.SaveMissions();
     }
 
   
@@ -279,12 +280,13 @@ public class MissionController
 
     public OMission GetMission(int siblingIndex)
     {
-        // Sets are walked in order, and each one takes its mission count plus two siblings.
+        // Sets are walked in order, and each one takes its mission count plus two siblings; those
+        // two hold no mission.
         for (int i=0;i<= GameController.Instance.gameData.PenToOpen(0);i++)
         {
-            if (siblingIndex <= missionContainer.missionSet[i].missions.Count)
+            if (siblingIndex < missionContainer.missionSet[i].missions.Count + 2)
             {
-                return missionContainer.missionSet[i].missions[siblingIndex];
+                return siblingIndex < missionContainer.missionSet[i].missions.Count ? missionContainer.missionSet[i].missions[siblingIndex] : null;
             }
             else
             {

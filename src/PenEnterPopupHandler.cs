@@ -227,6 +227,8 @@ public class PenEnterPopupHandler : MonoBehaviour
         playPanelScreen.SetActive(false);
         changeGunPanelScreen.SetActive(true);
         buyBulletPanelScreen.SetActive(false);
+        // The gun tab shows the tier of the gun it opens on.
+        upgradeIndex = GameController.Instance.weaponController.GetWeapons()[index].weaponInfo.weaponLevel;
         UpdateGuns();
     }
 

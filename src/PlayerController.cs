@@ -291,7 +291,7 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
             return;
         }
 
-        if (GameManager.Instance.keyTargetedObject == null)
+        if (GameManager.Instance.keyTargetedObject == null || targetIndicator == null)
         {
             if (targetIndicator != null)
             {

@@ -19,6 +19,7 @@ public class RewardScreenHandler : MonoBehaviour
         bonusButton.interactable = true;
         mCompleted = missionsCompleted;
         rewardedCoins= _rewardedCoins;
+        rewardedText.text = "Get <color=green>" + rewardedCoins.ToString("N0") + " </color>bonus by watching ad";
         // The count-up starts from the current myCoinInt, which is never reset here, so a second
         // popup counts from the last shown value rather than zero.
         DOTween.To(() => myCoinInt, x => myCoinInt = x, _rewardedCoins, 1).OnUpdate(() =>
@@ -46,7 +47,7 @@ public class RewardScreenHandler : MonoBehaviour
 
     private void OnEnable()
     {
-        // OnEnable runs before UpdateUI when the popup is shown, so this can show the previous
+        // OnEnable runs before UpdateUI when the popup is shown; UpdateUI then writes the new
         // rewardedCoins.
         rewardedText.text = "Get <color=green>" + rewardedCoins.ToString("N0") + " </color>bonus by watching ad";
     }

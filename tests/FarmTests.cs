@@ -98,6 +98,10 @@ public class FarmTests
         Do("UIHandler.Load_Scene Farm 1", "wait 1");
         Assert.False(GameManager.Instance.keys[0].activeSelf);
         Assert.Equal("Pen 0", GameManager.Instance.keyTargetedObject.name);
+        // A cow with no indicator assigned still plays.
+        Cow.targetIndicator = null;
+        Do("wait 0.5");
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -267,8 +271,11 @@ public class FarmTests
         Do("JoystickCam.OnDrag 500,120", "wait 1");
         Assert.Equal(-0.8f, CrossPlatformInputManager.GetAxis("VerticalCam"), 3);
         Assert.True(Cow.transform.forward.z > 0.999f);
-        Do("JoystickCam.OnPointerUp 500,120", "wait 1");
+        Do("JoystickCam.OnDrag 600,300", "wait 1");
+        Assert.Equal(225f, Cow.transform.eulerAngles.y, 1);
+        Do("JoystickCam.OnPointerUp 600,300", "wait 1");
         Assert.Equal(0.5f, knob.GetComponent<UnityEngine.UI.Image>().color.a);
+        Assert.Equal((0f, 0f), (CrossPlatformInputManager.GetAxis("HorizontalCam"), CrossPlatformInputManager.GetAxis("VerticalCam")));
         Assert.Empty(Engine.Errors);
     }
 }

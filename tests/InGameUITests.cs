@@ -74,7 +74,7 @@ public class InGameUITests
         Host.Game.Execute("InGameUI.UpdatedCoinsCollected 120 0.5 RunCoins");
         Assert.Contains("\"totalCoins\":170", PlayerPrefs.GetString(Const.PrefKeys.UserData));
         Host.Game.Execute("wait 2");
-        Assert.Equal("+170", ui.coinsText.text);
+        Assert.Equal("+120", ui.coinsText.text);
         Assert.Contains("gameCoinText: 170", Host.Game.Execute("show"));
         Assert.Empty(Engine.Errors);
     }

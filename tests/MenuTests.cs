@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -47,15 +48,27 @@ public class MenuTests : IDisposable
     public void J3_LoginUpdateCountsTheHeaderUpToTheSavedTotals()
     {
         Menu(0, 0);
-        User.UpdateCoins(1500);
-        User.UpdateAmmo(30);
-        string early = Do("LoginHandler.UpdateData", "wait 0.3", "show");
-        Assert.DoesNotContain("coinsText: 1,500", early);
-        string screen = Do("wait 1", "show");
-        Assert.Contains("playerNameText: Player", screen);
-        Assert.Contains("coinsText: 1,500", screen);
-        Assert.Contains("ammoText: 30", screen);
-        Assert.Empty(Engine.Errors);
+        // German groups digits with a dot; the header counts on from what it shows.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            User.UpdateCoins(1500);
+            User.UpdateAmmo(30);
+            string early = Do("LoginHandler.UpdateData", "wait 0.3", "show");
+            Assert.DoesNotContain("coinsText: 1.500", early);
+            string screen = Do("wait 1", "show");
+            Assert.Contains("playerNameText: Player", screen);
+            Assert.Contains("coinsText: 1.500", screen);
+            Assert.Contains("ammoText: 30", screen);
+            User.UpdateCoins(500);
+            Assert.Contains("coinsText: 2.000", Do("LoginHandler.UpdateData", "wait 1.2", "show"));
+            Assert.Empty(Engine.Errors);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -110,6 +123,14 @@ public class MenuTests : IDisposable
         Assert.Contains("gunsUpgradeCostButtonText: Full", screen);
         Assert.Equal(2000, User.totalCoins);
         Assert.Equal(4, Guns[1].weaponInfo.weaponLevel);
+
+        // Browsed back to, the last tier stays off; the menu opens again on the first gun, in hand.
+        Assert.Contains("refused", Do("MainMenuHandler.IncreaseWeaponButton true", "MainMenuHandler.IncreaseWeaponButton false", "MainMenuHandler.UpgradeWeaponButton"));
+        Assert.Equal(4, Guns[1].weaponInfo.weaponLevel);
+        MainMenuHandler menu = UIHandler.instance.mainMenuHandler;
+        Do("UIHandler.Load_Scene Farm 1", "wait 1", "UIHandler.Load_Scene UI", "wait 1");
+        Assert.Equal(("PeaShooter", "20"), (menu.gunsNameText.text, menu.gunsDamageSliderText.text));
+        Assert.True(menu.leftHand.GetChild(0).gameObject.activeSelf && !menu.rightHand.GetChild(1).gameObject.activeSelf);
     }
 
     [Fact]

@@ -63,7 +63,9 @@ public class MissionTests
         Assert.True(Saved(0, 1).claimed);
         Host.Game.Execute("wait 1.2");
         Assert.Equal("50", UIHandler.instance.gameScreenHandler.gameCoinText.text);
-        Assert.Contains("popUpTitleText: Double your reward.", Host.Game.Execute("show"));
+        screen = Host.Game.Execute("show");
+        Assert.Contains("popUpTitleText: Double your reward.", screen);
+        Assert.Contains("rewardedText: Get <color=green>50 </color>bonus", screen);
         Host.Game.Execute("RewardScreenHandler.ClickME_Reward");
         Host.Game.Execute("wait 2");
         Assert.Equal(100, GameController.Instance.userData.totalCoins);
@@ -96,6 +98,9 @@ public class MissionTests
     public void AnUpdateCountsOnlyForTheMissionWithTheSameId()
     {
         Farm1();
+        // The HUD's siblings: the set's three missions, then two that hold none.
+        Assert.Equal("Break 1 crate", Missions.GetMission(1).missionData.Description);
+        Assert.Null(Missions.GetMission(3));
         Missions.UpdateMission(MissionTypes.Kill, PrimaryParam.Wolf, SecondaryParam.Any);
         Missions.UpdateMission(OMission.GetMission(OMissionData.GetMissionData(MissionTypes.Kill, PrimaryParam.Enemy, SecondaryParam.Any, Territory.Water)));
         Assert.Equal(0, Saved(0, 0).currentValue);
@@ -157,6 +162,7 @@ public class MissionTests
         Host.Game.Execute("wait 2");
         Assert.Empty(Engine.Errors);
         Assert.False(GameController.Instance.userData.keyCollected);
+        Assert.Equal(0, Saved(0, 0).currentValue);
         Assert.Equal(new[] { "3", "1", "1" }, Counters(Host.Game.Execute("show")));
         File.Delete(prefs);
     }
@@ -178,5 +184,13 @@ public class MissionTests
         Assert.Equal(0u, travel.id);
         Assert.Equal(0x03240901u, sets[2].missions.Single().id);
         Assert.NotEqual("", PlayerPrefs.GetString("mission_data"));
+
+        // A file with no End carries its set into the next file; Ends that fill every set leave later files out.
+        Host.Game.Start(null);
+        TextAsset open = new TextAsset("{\"Missions\":[{\"Type\":\"Kill\",\"Count\":2,\"Parameter\":\"Enemy\",\"Parameter2\":\"Any\",\"Territory\":\"Land\"}]}");
+        Assert.Equal(2, new MissionContainer(new[] { open, b }).missionSet[0].missions.Count);
+        Host.Game.Start(null);
+        TextAsset full = new TextAsset("{\"Missions\":[" + string.Join(",", Enumerable.Repeat("{\"Type\":\"End\"}", 10)) + "]}");
+        Assert.Empty(new MissionContainer(new[] { full, b }).missionSet[9].missions);
     }
 }

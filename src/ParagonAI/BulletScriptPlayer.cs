@@ -88,7 +88,8 @@ namespace ParagonAI
 
 		void Move()
 		{
-			if (Physics.BoxCast(transform.position, halfExtents, myTransform.forward, out hit, transform.rotation, 1, layerMask.value))
+			// The cast covers this step's travel, so a fast bullet cannot pass a target between steps.
+			if (Physics.BoxCast(transform.position, halfExtents, myTransform.forward, out hit, transform.rotation, Time.deltaTime * speed, layerMask.value))
 			{
 				// The bullet snaps to the contact point so effects spawn there.
 				myTransform.position = hit.point;

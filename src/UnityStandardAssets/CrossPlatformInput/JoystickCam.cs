@@ -112,7 +112,8 @@ namespace UnityStandardAssets.CrossPlatformInput
             float vertical = -CrossPlatformInputManager.GetAxis("VerticalCam");
             heading = Mathf.Atan2(horizontal1, vertical);
 
-            double difference = System.Math.Abs(horizontal1 - vertical);
+            // How far the stick is pushed, in any direction.
+            double difference = System.Math.Sqrt(horizontal1 * horizontal1 + vertical * vertical);
 
             if (trig && difference > 0.15f)
             {
@@ -200,6 +201,8 @@ namespace UnityStandardAssets.CrossPlatformInput
         {
             defaultColor.a = alphaDefault;
             joystick.GetComponent<Image>().color = defaultColor;
+            // The knob recentres, so both axes fall back to zero.
+            joystick.position = m_StartPos;
             UpdateVirtualAxes(joystick.position);
             trig = false;
 
