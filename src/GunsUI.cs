@@ -346,23 +346,23 @@ public class GunsUI : MonoBehaviour
         
 
         //Reload Panel//
-        reloadActualSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6, 0.2f).SetUpdate(true);
-        change_reloadActualSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6, 0.2f).SetUpdate(true);
+        reloadActualSlider.DOValue((weapon.weaponInfo.weaponLevel + 1f) / 6, 0.2f).SetUpdate(true);
+        change_reloadActualSlider.DOValue((weapon.weaponInfo.weaponLevel + 1f) / 6, 0.2f).SetUpdate(true);
         
-        reloadIncrementalSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 2) / 6, 0.2f).SetUpdate(true);
-        change_reloadIncrementalSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 2) / 6, 0.2f).SetUpdate(true);
+        reloadIncrementalSlider.DOValue((weapon.weaponInfo.weaponLevel + 2f) / 6, 0.2f).SetUpdate(true);
+        change_reloadIncrementalSlider.DOValue((weapon.weaponInfo.weaponLevel + 2f) / 6, 0.2f).SetUpdate(true);
 
         if(desc_initialReloadTimeText!=null)
         {
             // With the "##,##" format, level 0 gives 16.67, which shows as "17%".
-            desc_initialReloadTimeText.text = (((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6) * 100).ToString("##,##")+"%";
+            desc_initialReloadTimeText.text = (((weapon.weaponInfo.weaponLevel + 1f) / 6) * 100).ToString("##,##")+"%";
         }
         if (weapon.weaponInfo.weaponLevel < 5)
         {
             if (desc_upgradedReloadTimeText != null)
             {
                 // Each level adds 100/6, about 16.67, which always shows as "+17".
-                desc_upgradedReloadTimeText.text = "+"+ ((((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 2) / 6) * 100) - ((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6) * 100).ToString("N0");
+                desc_upgradedReloadTimeText.text = "+"+ ((((weapon.weaponInfo.weaponLevel + 2f) / 6) * 100) - ((weapon.weaponInfo.weaponLevel + 1f) / 6) * 100).ToString("N0");
             }
         }else
         {
@@ -371,10 +371,10 @@ public class GunsUI : MonoBehaviour
                 desc_upgradedReloadTimeText.text = string.Empty;
             }
         }
-        reloadAmountText.text = (((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6)*100).ToString("##,##")+"%";
+        reloadAmountText.text = (((weapon.weaponInfo.weaponLevel + 1f) / 6)*100).ToString("##,##")+"%";
         if (change_reloadAmountText != null)
         {
-            change_reloadAmountText.text = (((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6) * 100).ToString("##,##") + "%";
+            change_reloadAmountText.text = (((weapon.weaponInfo.weaponLevel + 1f) / 6) * 100).ToString("##,##") + "%";
         }
 
 

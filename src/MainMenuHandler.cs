@@ -215,9 +215,9 @@ public class MainMenuHandler : MonoBehaviour
 
         // Reload is shown as a share of 6 levels. Example: weaponLevel 2 gives (2+1)/6 = 0.5,
         // displayed as 50%.
-        gunsReloadActualSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6, 0.2f).SetUpdate(true);
-        gunsReloadAfterSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 2) / 6, 0.2f).SetUpdate(true);
-        gunsReloadSpeedSliderText.text = (((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1) / 6) * 100).ToString("##,##") + "%";
+        gunsReloadActualSlider.DOValue((weapon.weaponInfo.weaponLevel + 1f) / 6, 0.2f).SetUpdate(true);
+        gunsReloadAfterSlider.DOValue((weapon.weaponInfo.weaponLevel + 2f) / 6, 0.2f).SetUpdate(true);
+        gunsReloadSpeedSliderText.text = (((weapon.weaponInfo.weaponLevel + 1f) / 6) * 100).ToString("##,##") + "%";
 
         // Weapon 0 never shows an upgrade price or upgrade label.
         if (index == 0)

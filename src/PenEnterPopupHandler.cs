@@ -302,9 +302,9 @@ public class PenEnterPopupHandler : MonoBehaviour
         gunsBulletsPerShotSliderText.text = weapon.weaponDetails.weaponUpgrades[upgradeIndex].fireRate.ToString("N0");
 
         // Reload bar scales level by sixths: level 2 shows (2+1)/6 = 0.5, displayed as 50%.
-        gunsReloadActualSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1f) / 6, 0.2f).SetUpdate(true);
-        gunsReloadAfterSlider.DOValue((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 2f) / 6, 0.2f).SetUpdate(true);
-        gunsReloadSpeedSliderText.text = (((float.Parse(weapon.weaponInfo.weaponLevel.ToString()) + 1f) / 6) * 100).ToString("##,##") + "%";
+        gunsReloadActualSlider.DOValue((weapon.weaponInfo.weaponLevel + 1f) / 6, 0.2f).SetUpdate(true);
+        gunsReloadAfterSlider.DOValue((weapon.weaponInfo.weaponLevel + 2f) / 6, 0.2f).SetUpdate(true);
+        gunsReloadSpeedSliderText.text = (((weapon.weaponInfo.weaponLevel + 1f) / 6) * 100).ToString("##,##") + "%";
         // A price of zero or less shows "Full", meaning no more upgrades.
         gunsUpgradeCostButtonText.text = weapon.weaponDetails.weaponUpgrades[upgradeIndex].price > 0 ? weapon.weaponDetails.weaponUpgrades[upgradeIndex].price.ToString("##,##") : "Full";
         
