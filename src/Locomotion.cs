@@ -33,7 +33,7 @@ public class Locomotion: IWeaponHandler
 
     public Vector3 boatPosOffset;
 
-    Vector3 angleOffset = new Vector3(0, 0, 0);
+    Vector3 angleOffset = Vector3.zero;
 
     AutoEnemy autoEnemy;
 
@@ -487,8 +487,7 @@ public class Locomotion: IWeaponHandler
                 GameManager.Instance.DisableMovement = false;
                 animator.SetInteger(gunSelectHash, GameController.Instance.currentGun);
 
-                MonoBehaviour _mono = GameManager.Instance;
-                _mono.StartCoroutine(ResetAnim());
+                GameManager.Instance.StartCoroutine(ResetAnim());
             } 
         }
         
@@ -521,9 +520,7 @@ public class Locomotion: IWeaponHandler
         // Camera shake runs alongside the power effect spawned at chest height, 0.5 ahead.
         CameraShaker.Instance.ShakeOnce(4f, 4f, 0.1f, 1f);
 
-        MonoBehaviour _mono = GameManager.Instance;
-
-        _mono.StartCoroutine(RecoverPower());
+        GameManager.Instance.StartCoroutine(RecoverPower());
     }
 
     /// <summary>
@@ -583,8 +580,7 @@ public class Locomotion: IWeaponHandler
     {
         animator.SetInteger(gunSelectHash, equipped.weaponDetails.gunNumber);
         GameController.Instance.currentGun = equipped.weaponDetails.gunNumber;
-        MonoBehaviour _mono = playerController;
-        _mono.StartCoroutine(ResetAnim());
+        playerController.StartCoroutine(ResetAnim());
     }
 
     /// <summary>

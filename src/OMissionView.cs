@@ -20,7 +20,7 @@ public class OMissionView
     // int for enemies killed, or counting things
     public void UpdateProgress(int update)
     {
-        UpdateView(((float)update / (float)mission.missionData.Count));
+        UpdateView((float)update / mission.missionData.Count);
     }
 
     public void UpdateProgress(float update)

@@ -192,7 +192,7 @@ public class PenUIManager : MonoBehaviour
         // Time.timeScale is 0, such as on a paused defeat screen.
         DOTween.To(() => tempCoinInt, x => tempCoinInt = x, GameController.Instance.userData.totalCoins, 1).SetUpdate(true).OnUpdate(() => {
             penOverCoinsText.text = "+" + tempCoinInt.ToString("N0");
-        }).SetUpdate(true);
+        });
 
         // The top panel numbers are set at once, while penOverCoinsText keeps counting up for the
         // tween's duration.

@@ -64,7 +64,7 @@ namespace ParagonAI
 
 			if (hit.transform.tag == hitEffectTag && hitEffect)
 			{
-				GameObject _GO = Instantiate(hitEffect, hit.point, myTransform.rotation) as GameObject;
+				GameObject _GO = Instantiate(hitEffect, hit.point, myTransform.rotation);
 				Destroy(_GO, hitEffectDestroyTime);
 			}
 			else
@@ -72,7 +72,7 @@ namespace ParagonAI
 				if (missEffect)
 				{
 					// The effect sits 0.01 units off the surface and faces along its normal.
-					GameObject _GO = Instantiate(missEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal)) as GameObject;
+					GameObject _GO = Instantiate(missEffect, hit.point + (hit.normal * 0.01f), Quaternion.LookRotation(hit.normal));
 					Destroy(_GO, missEffectDestroyTime);
 				}
 			}

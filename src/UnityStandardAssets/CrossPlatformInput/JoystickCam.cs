@@ -108,12 +108,12 @@ namespace UnityStandardAssets.CrossPlatformInput
         {
             // Both axes are negated before Atan2. Dragging straight up gives Atan2(0, -1) = π, a
             // yaw of 180°.
-            float horizontal1 = -CrossPlatformInputManager.GetAxis("HorizontalCam");
+            float horizontal = -CrossPlatformInputManager.GetAxis("HorizontalCam");
             float vertical = -CrossPlatformInputManager.GetAxis("VerticalCam");
-            heading = Mathf.Atan2(horizontal1, vertical);
+            heading = Mathf.Atan2(horizontal, vertical);
 
             // How far the stick is pushed, in any direction.
-            double difference = System.Math.Sqrt(horizontal1 * horizontal1 + vertical * vertical);
+            double difference = System.Math.Sqrt(horizontal * horizontal + vertical * vertical);
 
             if (trig && difference > 0.15f)
             {
@@ -193,7 +193,7 @@ namespace UnityStandardAssets.CrossPlatformInput
 			}
             // The clamp keeps the knob within MovementRange of the start. From start, (300, 400)
             // becomes (60, 80) at range 100, so each axis stays within -1..1.
-            joystick.position = Vector3.ClampMagnitude(new Vector3(newPos.x, newPos.y, newPos.z), MovementRange) + m_StartPos;
+            joystick.position = Vector3.ClampMagnitude(newPos, MovementRange) + m_StartPos;
 			UpdateVirtualAxes(joystick.position);
 		}
 
@@ -239,7 +239,7 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         public void ShootUp(BaseEventData data)
         {
-            shootButton.localScale = new Vector3(1,1,1);
+            shootButton.localScale = Vector3.one;
             cowTransform.GetComponent<Animator>().SetBool("shoot", false);
         }
 
