@@ -8,5 +8,5 @@ using System.Collections.Generic;
 public class CommonObject
 {
     public string prefabName;
-    public List<JsonTranform> transforms;
+    public List<JsonTransform> transforms;
 }

@@ -1,10 +1,10 @@
 using System;
 
 /// <summary>
-/// A transform as the pen layout stores it (the name keeps the layout's spelling).
+/// A transform as the pen layout stores it.
 /// </summary>
 [Serializable]
-public class JsonTranform
+public class JsonTransform
 {
     public JsonVector localPosition;
     public JsonVector localScale;

@@ -87,7 +87,7 @@ public class LoadPen : MonoBehaviour
 
             GameObject testobj = environment.LoadAsset<GameObject>(commonObj.prefabName);
             Debug.Log("Test object " + testobj);
-            foreach (JsonTranform t in commonObj.transforms)
+            foreach (JsonTransform t in commonObj.transforms)
             {
                 GameObject g = Instantiate(testobj);
                 // The transform is set before parenting. SetParent keeps the world position by

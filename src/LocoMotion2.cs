@@ -41,7 +41,7 @@ public class LocoMotion2 : IWeaponHandler
 
 	Transform aim;
 
-	Transform leftFoot;
+	Transform chest;
 	#endregion
 
 	#region Components
@@ -97,8 +97,8 @@ public class LocoMotion2 : IWeaponHandler
 
 		aim.position = lastPosition;
 
-		// Named leftFoot but holds the chest bone, so MoveAim keeps the aim at chest height.
-		leftFoot = animator.GetBoneTransform(HumanBodyBones.Chest);
+		// MoveAim keeps the aim at chest height.
+		chest = animator.GetBoneTransform(HumanBodyBones.Chest);
 	}
 
 
@@ -293,7 +293,7 @@ public class LocoMotion2 : IWeaponHandler
 	{
 		lastPosition = player.position;
 
-		lastPosition.y = leftFoot.position.y;
+		lastPosition.y = chest.position.y;
 
 		aim.position = lastPosition;
 	}

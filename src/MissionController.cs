@@ -16,7 +16,7 @@ using UnityEngine.UI;
 public class MissionController
 {
     public MissionCompletionManager missionCompletedPopUp;
-    private OMission currentMission1;
+    private OMission currentMission;
     public IMissionHandler missionHandler;
     private MissionContainer missionContainer;
 
@@ -25,7 +25,7 @@ public class MissionController
 
     public UnityAction<bool> missionReward;
 
-    private Vector3 currentMission1InitialSize;
+    private Vector3 currentMissionInitialSize;
 
     public int BuildMissions(TextAsset[] missionsFile, GameObject missionObject, GameObject missionKeyObject, GameObject rescueDuckObject, GameObject rescueTextObject, Transform missionParent, UnityAction<GameObject> callback)
     {
@@ -190,22 +190,22 @@ public class MissionController
 
 
         // The incoming mission is matched to the stored one by id only.
-        currentMission1 = missionContainer.missionSet[penIndex].missions.FirstOrDefault(mission => mission.id.Equals(missionToUpdate.id));
+        currentMission = missionContainer.missionSet[penIndex].missions.FirstOrDefault(mission => mission.id.Equals(missionToUpdate.id));
 
-        if (currentMission1 != null)    
+        if (currentMission != null)    
         {
             // Completed or already full missions take no more progress.
-            if (!currentMission1.missionData.completed && currentMission1.missionData.currentValue < currentMission1.missionData.Count)
+            if (!currentMission.missionData.completed && currentMission.missionData.currentValue < currentMission.missionData.Count)
             {
                 // A set not on screen (the menu) has no icons; only a farm has the popup and the HUD.
-                bool shown = currentMission1.missionView.missionIcon != null;
+                bool shown = currentMission.missionView.missionIcon != null;
                 bool inFarm = GameManager.Instance != null;
                 if (shown)
                 {
                     // Stopping running tweens first keeps rapid updates from stacking punches. The
                     // completion handler restores unit scale. The icon is kept in a local, since a
-                    // later update that matches nothing sets currentMission1 to null.
-                    Transform icon = currentMission1.missionView.missionIcon.transform.parent;
+                    // later update that matches nothing sets currentMission to null.
+                    Transform icon = currentMission.missionView.missionIcon.transform.parent;
                     icon.DOKill();
                     icon.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.1f, 10, 0.2f).SetLoops(3, LoopType.Yoyo).SetUpdate(true).OnComplete(() =>
                     {
@@ -216,42 +216,42 @@ public class MissionController
                 // With overide set, value replaces the progress instead of adding to it.
                 if (overide)
                 {
-                    currentMission1.missionData.currentValue = value;
+                    currentMission.missionData.currentValue = value;
                 }
                 else
                 {
-                    currentMission1.missionData.currentValue += value;
+                    currentMission.missionData.currentValue += value;
                 }
 
 
                 // The counter shows what remains. With Count 10 and currentValue 3 it shows 7.
-                if (shown) currentMission1.missionView.missionCounter.text = (currentMission1.missionData.Count - currentMission1.missionData.currentValue).ToString();
+                if (shown) currentMission.missionView.missionCounter.text = (currentMission.missionData.Count - currentMission.missionData.currentValue).ToString();
 
-                if (currentMission1.missionData.currentValue >= currentMission1.missionData.Count)
+                if (currentMission.missionData.currentValue >= currentMission.missionData.Count)
                 {
-                    currentMission1.missionData.completed = true;
+                    currentMission.missionData.completed = true;
                     if (shown)
                     {
-                        currentMission1.missionView.missionCounter.text = "!";
-                        currentMission1.missionView.missionIcon.transform.parent.GetComponent<Button>().interactable = true;
+                        currentMission.missionView.missionCounter.text = "!";
+                        currentMission.missionView.missionIcon.transform.parent.GetComponent<Button>().interactable = true;
                     }
 
                     if (inFarm) missionCompletedPopUp.gameObject.SetActive(true);
                     if (inFarm) missionHandler.OnMissionComplete(missionContainer.missionSet[penIndex].missions.Count(m => m.missionData.completed && !KeyMission(m)));
 
-                    GameController.Instance._rewardedMissionTitle = currentMission1.missionData.Description;
-                    GameController.Instance._rewardedMissionReward = currentMission1.missionData.Reward;
+                    GameController.Instance._rewardedMissionTitle = currentMission.missionData.Description;
+                    GameController.Instance._rewardedMissionReward = currentMission.missionData.Reward;
 
                     // Completing the key mission itself never activates keys. Finishing the last
                     // other mission does, and the popup is told so.
-                    if (!KeyMission(currentMission1) && AllMissionsCompleted())
+                    if (!KeyMission(currentMission) && AllMissionsCompleted())
                     {
                         if (inFarm) GameManager.Instance.ActivateKeys();
                         if (inFarm) missionHandler.OnAllMissionsCompleted();
-                        if (inFarm) missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, true);
+                        if (inFarm) missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission.missionData.Icon], currentMission.missionData.Reward, true);
                     }
                     else if (inFarm)
-                        missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission1.missionData.Icon], currentMission1.missionData.Reward, false);
+                        missionCompletedPopUp.PlayAnimation(GameController.Instance.missionIcons[currentMission.missionData.Icon], currentMission.missionData.Reward, false);
                     
                 }
 

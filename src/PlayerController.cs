@@ -26,7 +26,7 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
     [HideInInspector]
     public HealthManager healthManager;
     Vector3 tempSpineLocalEulerAngles;
-    Transform chest;
+    Transform spine;
     public float Health { get { return healthManager.health; } }
 
     bool firing;
@@ -71,7 +71,7 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
         shooting = new Shooting(bulletSpawnParent, leftHand, rightHand, aimTransform, this.transform,locomotion2);
         state = new PlayerState(this.transform);
         _animator = GetComponent<Animator>();
-        chest = _animator.GetBoneTransform(HumanBodyBones.Spine);
+        spine = _animator.GetBoneTransform(HumanBodyBones.Spine);
         // The first child of aimTransform is the fallback aim target, also restored by
         // SetTarget(null).
         target = aimTransform.GetChild(0);
@@ -302,10 +302,10 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
 
         targetIndicator.gameObject.SetActive(true);
 
-        // The enemy position is flattened to the player's height so the indicator turns only about
-        // the vertical axis.
-        Vector3 nearestEnemyPos = new Vector3(GameManager.Instance.keyTargetedObject.position.x, transform.position.y, GameManager.Instance.keyTargetedObject.position.z);
-        Vector3 targetDirection = (nearestEnemyPos) - transform.position;
+        // The target's position is flattened to the player's height so the indicator turns only
+        // about the vertical axis.
+        Vector3 targetPosition = new Vector3(GameManager.Instance.keyTargetedObject.position.x, transform.position.y, GameManager.Instance.keyTargetedObject.position.z);
+        Vector3 targetDirection = targetPosition - transform.position;
         Quaternion toRotation = Quaternion.LookRotation(targetDirection.normalized);
         // A factor of 50 per second makes the slerp reach the target in about 1/50 s, which is
         // close to snapping.
@@ -322,10 +322,10 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
         {
             try
             {
-                chest.LookAt(locomotion2.target.position);
-                // offset is added in the chest's local space after LookAt, which lines up the
+                spine.LookAt(locomotion2.target.position);
+                // offset is added in the spine's local space after LookAt, which lines up the
                 // weapon rather than the spine.
-                chest.rotation = chest.rotation * Quaternion.Euler(offset);
+                spine.rotation = spine.rotation * Quaternion.Euler(offset);
             }
             catch (Exception)
             {
