@@ -3,11 +3,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// J2: the host boots scene 0, whose GameLoader fills GameController and hands on to the first scene.
+// The host boots scene 0, whose GameLoader fills GameController and hands on to the first scene.
 public class BootTests
 {
     [Fact]
-    public void J2_FirstLaunchOpensTheTutorialAndLaterLaunchesTheMenuWithSavedTotals()
+    public void FirstLaunchOpensTheTutorialAndLaterLaunchesTheMenuWithSavedTotals()
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);

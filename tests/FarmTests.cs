@@ -6,7 +6,7 @@ using UnityStandardAssets.CrossPlatformInput;
 using UnityStandIn;
 using Xunit;
 
-// Farm play (J9-J13, J15-J17), camera stick (J29), pooled effects and timers (J30).
+// Farm play, the camera stick, pooled effects and timers.
 public class FarmTests
 {
     static PlayerController Cow { get { return GameManager.Instance._Player; } }
@@ -53,7 +53,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J9_FarmStartShowsTheNextPensMissionsAndRestoresRescuedPensWithFriends()
+    public void FarmStartShowsTheNextPensMissionsAndRestoresRescuedPensWithFriends()
     {
         Farm(2);
         FarmManager farm = (FarmManager)GameManager.Instance;
@@ -124,7 +124,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J10_TheMoveStickWalksTheCowThatWayAndCountsTravel()
+    public void TheMoveStickWalksTheCowThatWayAndCountsTravel()
     {
         Farm(2);
         Walk("100,0", 1);
@@ -141,7 +141,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J11_ATapShootsTheClosestEnemyDeadWhichCountsDropsCoinsAndTheNextComes()
+    public void ATapShootsTheClosestEnemyDeadWhichCountsDropsCoinsAndTheNextComes()
     {
         Farm();
         Walk("-100,0", 0.5f);
@@ -165,7 +165,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J12_J13_BreakablesBreakAndDropPickupsThatRaiseAndSaveTheTotalsAndCountMissions()
+    public void BreakablesBreakAndDropPickupsThatRaiseAndSaveTheTotalsAndCountMissions()
     {
         Farm(3);
         GameManager.Instance._AIController.HoldEnemies(true);
@@ -197,7 +197,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J15_TheGunSwitchPausesEquipsResumesAndReloadsSpendAmmoUntilTheDefaultGun()
+    public void TheGunSwitchPausesEquipsResumesAndReloadsSpendAmmoUntilTheDefaultGun()
     {
         Farm(0, 1, () => { GameController.Instance.userData.UpdateAmmo(12); GameController.Instance.userData.UpdateCoins(40); });
         Do("HUDController.SwitchWeapon 0");
@@ -221,7 +221,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J16_J30_PowerShakesTheCameraHurtsEnemiesNearWithPooledEffectsAndCountsUse()
+    public void PowerShakesTheCameraHurtsEnemiesNearWithPooledEffectsAndCountsUse()
     {
         Farm(3);
         Do("wait 16");
@@ -242,7 +242,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J17_PauseStopsTheGameResumeRunsOnAndExitLoadsTheMenu()
+    public void PauseStopsTheGameResumeRunsOnAndExitLoadsTheMenu()
     {
         Farm();
         Do("UIHandler.Open_Pause_Screen Paused");
@@ -258,7 +258,7 @@ public class FarmTests
     }
 
     [Fact]
-    public void J29_TheCameraStickTurnsTheCowAndAimWithClampedAxes()
+    public void TheCameraStickTurnsTheCowAndAimWithClampedAxes()
     {
         Farm();
         Assert.Equal("EventSystem", Engine.FindAll<UnityEngine.EventSystems.StandaloneInputModule>().Single().name);

@@ -4,7 +4,7 @@ using UnityStandIn;
 using Xunit;
 using static MissionEnums;
 
-// J32: InGameUI's buttons and animation events in a farm.
+// InGameUI's buttons and animation events in a farm.
 public class InGameUITests
 {
     static InGameUI Farm1()
@@ -16,7 +16,7 @@ public class InGameUITests
     }
 
     [Fact]
-    public void J32_ScreensAndAnimationEventsShowHideHoldAndPause()
+    public void ScreensAndAnimationEventsShowHideHoldAndPause()
     {
         InGameUI ui = Farm1();
         Host.Game.Execute("InGameUI.OnAnimationStart 0.8");

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-// J3-J8, J27, J28: the main menu ("UI", opened after the tutorial) and the tutorial's gun slot.
+// The main menu ("UI", opened after the tutorial) and the tutorial's gun slot.
 public class MenuTests : IDisposable
 {
     readonly string prefs = Path.GetTempFileName();
@@ -45,7 +45,7 @@ public class MenuTests : IDisposable
     static GameObject Named(string name) => Engine.FindAll<Transform>().First(t => t.name == name).gameObject;
 
     [Fact]
-    public void J3_LoginUpdateCountsTheHeaderUpToTheSavedTotals()
+    public void LoginUpdateCountsTheHeaderUpToTheSavedTotals()
     {
         Menu(0, 0);
         // German groups digits with a dot; the header counts on from what it shows.
@@ -72,7 +72,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J4_GunBrowserWrapsBothWaysAndAnUpgradeTakesItsPriceAndIsSaved()
+    public void GunBrowserWrapsBothWaysAndAnUpgradeTakesItsPriceAndIsSaved()
     {
         Menu(350, 10);
         Assert.Contains("gunsNameText: M249", Do("MainMenuHandler.IncreaseWeaponButton false", "show"));
@@ -134,7 +134,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J5_TheChosenGunIsEquippedShownAndSaved()
+    public void TheChosenGunIsEquippedShownAndSaved()
     {
         Menu(0, 10);
         Assert.Contains("equipButtonImg label: EQUIPPED", Do("GunsUI.IncreaseWeaponButton true", "GunsUI.ReplaceGun 0", "show"));
@@ -155,7 +155,7 @@ public class MenuTests : IDisposable
 
     // The tutorial's gun slot (GunSwitch) equips through the pen-enter popup and shows the gun.
     [Fact]
-    public void J5_TheTutorialsGunSlotEquipsAndShowsTheGun()
+    public void TheTutorialsGunSlotEquipsAndShowsTheGun()
     {
         Host.Game.Start(null);
         User.UpdateAmmo(40);
@@ -167,7 +167,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J6_AnAmmoPackTakesItsCoinsAndAddsItsAmmoAndTooFewCoinsShowThePopup()
+    public void AnAmmoPackTakesItsCoinsAndAddsItsAmmoAndTooFewCoinsShowThePopup()
     {
         Menu(300, 0);
         string store = Do("MainMenuHandler.OpenBulletsPanel", "show");
@@ -184,7 +184,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J7_TabsSwitchPanelsAndTheMissionListShowsTheCurrentFarmsSet()
+    public void TabsSwitchPanelsAndTheMissionListShowsTheCurrentFarmsSet()
     {
         Menu(0, 0);
         MainMenuHandler m = UIHandler.instance.mainMenuHandler;
@@ -231,7 +231,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J8_PlayShowsTheLoaderHidesTheModelsAndLoadsTheCurrentFarm()
+    public void PlayShowsTheLoaderHidesTheModelsAndLoadsTheCurrentFarm()
     {
         Menu(0, 0, d => d.farmData[0].completed = true);
         MainMenuHandler m = UIHandler.instance.mainMenuHandler;
@@ -243,7 +243,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J27_OpenFarmSavesTheIndexAndLoadsThatFarm()
+    public void OpenFarmSavesTheIndexAndLoadsThatFarm()
     {
         Menu(0, 0);
         Do("SceneSelect.OpenFarm 3");
@@ -253,7 +253,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void J28_TheTouchMaskPassesOnlyOpaquePixelsAndReportsAnUnreadableTexture()
+    public void TheTouchMaskPassesOnlyOpaquePixelsAndReportsAnUnreadableTexture()
     {
         Menu(0, 0);
         Assert.Contains("returned True", Do("AlphaButtonClickMask.IsRaycastLocationValid -25,0 null"));

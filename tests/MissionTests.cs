@@ -6,7 +6,7 @@ using UnityStandIn;
 using Xunit;
 using static MissionEnums;
 
-// J14 missions in play, J31 mission ids, and the rules they rest on.
+// Missions in play, mission ids, and the rules they rest on.
 public class MissionTests
 {
     static MissionController Missions { get { return GameController.Instance.missionController; } }
@@ -30,7 +30,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J14_MissionsCountDownPayTheDoubledRewardAndAreRestoredAfterARestart()
+    public void MissionsCountDownPayTheDoubledRewardAndAreRestoredAfterARestart()
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
@@ -86,7 +86,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J31_EncodeMissionPacksTypePrimarySecondaryAndTerritoryIntoOneId()
+    public void EncodeMissionPacksTypePrimarySecondaryAndTerritoryIntoOneId()
     {
         OMission mission = new OMission();
         mission.missionData = OMissionData.GetMissionData(MissionTypes.Collect, PrimaryParam.Brown_Bear, SecondaryParam.GrenadeLauncher, Territory.Land);

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-// J23 stones, J24 boats, J25 tutorial, J26 pen download.
+// Stones, boats, the tutorial, pen download.
 public class RideTests
 {
     static string Run(params string[] lines) => string.Concat(System.Array.ConvertAll(lines, Host.Game.Execute));
@@ -24,7 +24,7 @@ public class RideTests
     static bool ActionShown => GameManager.Instance._HUDController.actionButton.gameObject.activeSelf;
 
     [Fact]
-    public void J23_TheCowRidesAStoneAndJumpsOffAtTheBridge()
+    public void TheCowRidesAStoneAndJumpsOffAtTheBridge()
     {
         Transform cow = Open("Pen 0").transform;
         StoneJumpTrigger stone = Object.FindObjectOfType<StoneJumpTrigger>();
@@ -60,7 +60,7 @@ public class RideTests
     }
 
     [Fact]
-    public void J24_TheCowJumpsAboardSteersTheBoatAndLeavesAtTheBridge()
+    public void TheCowJumpsAboardSteersTheBoatAndLeavesAtTheBridge()
     {
         PlayerController cow = Open("Farm 2");
         Transform boat = Object.FindObjectOfType<BoatJumpTrigger>().transform;
@@ -91,7 +91,7 @@ public class RideTests
     static int Step => Object.FindObjectOfType<DialogHandler>().currentScene;
 
     [Fact]
-    public void J25_TheTutorialWalksStepsZeroToThirteenThenSavesAndLoadsTheFarm()
+    public void TheTutorialWalksStepsZeroToThirteenThenSavesAndLoadsTheFarm()
     {
         Host.Game.Start(null);
         Assert.Equal(0, Step);
@@ -143,7 +143,7 @@ public class RideTests
     }
 
     [Fact]
-    public void J26_ThePenDownloadShowsProgressPlacesTheLayoutAndStartsThePenSystem()
+    public void ThePenDownloadShowsProgressPlacesTheLayoutAndStartsThePenSystem()
     {
         Host.Game.Start(null);
         Run("UIHandler.Load_Scene Pen 0", "wait 1", "LoadPen.DownloadInitial", "wait 0.1");
