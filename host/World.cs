@@ -30,7 +30,7 @@ namespace Host
             return go;
         }
 
-        // A trigger box the cow walks into (tags: see TAGS.md); on Ignore Raycast so bullets pass.
+        // A trigger box the cow walks into; on Ignore Raycast so bullets pass.
         public static GameObject Trigger(string name, string tag, Vector3 position, Vector3 size, Transform parent = null)
         {
             GameObject go = At(name, position, parent);

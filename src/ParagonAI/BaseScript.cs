@@ -20,7 +20,7 @@ namespace ParagonAI
             Weapon, GoldenChest, Power
         }
 
-        // Live enemies, for AutoEnemy, PowerUp and AIController.
+        // Live enemies, for AutoEnemy, PowerUp and GameManager.
         public static readonly List<BaseScript> enemies = new List<BaseScript>();
 
         public EnemyType type;

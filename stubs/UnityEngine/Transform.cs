@@ -20,7 +20,7 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
 
-        // A zero quaternion (FarmManager assigns one) is taken as identity rather than spreading NaN.
+        // A zero quaternion is taken as identity rather than spreading NaN.
         public Quaternion localRotation
         {
             get => localRot;
