@@ -81,7 +81,7 @@ public abstract class JoystickController : MonoBehaviour, IPointerDownHandler, I
     {
         if (held)
         {
-            SetInput(Vector3.ClampMagnitude((Vector3)((eventData.position - pressPosition) / range), 1f));
+            SetInput(Vector3.ClampMagnitude((eventData.position - pressPosition) / range, 1f));
         }
     }
 

@@ -5,13 +5,18 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening.Core;
 using UnityEngine.UI;
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+}
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
 
     public enum Ease
     {
