@@ -323,8 +323,8 @@ public class PlayerController : MonoBehaviour, IPlayerHandler {
             try
             {
                 spine.LookAt(locomotion2.target.position);
-                // offset is added in the spine's local space after LookAt, which lines up the
-                // weapon rather than the spine.
+                // offset is added in the spine's local space after LookAt, so that the weapon,
+                // not the spine itself, lines up with the target.
                 spine.rotation = spine.rotation * Quaternion.Euler(offset);
             }
             catch (Exception)

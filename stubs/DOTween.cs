@@ -4,8 +4,8 @@
 // Easing: OutQuad by default, OutElastic when asked; punches are a decaying oscillation back to the start.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 using DG.Tweening.Core;
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace DG.Tweening.Core
